@@ -4,7 +4,6 @@ using PEXShared.Miscellaneous;
 using PEXShared.util.logging;
 using PEXShared.Data;
 using PEXShared.Interfaces;
-using PEXShared.Enums;
 
 namespace Weather.Controls
 {

@@ -11,7 +11,6 @@ using PEXShared.Data;
 using PEXShared;
 using PEXShared.Controls;
 using PEXShared.Interfaces;
-using PEXShared.Communications;
 
 namespace Weather.Controls
 {

@@ -9,7 +9,6 @@ using PEXShared.Miscellaneous;
 using PEXShared.Controls;
 using PEXShared.Data;
 using PEXShared.Handler_Support;
-using PEXShared.Communications;
 using PEXShared.Forms;
 using PEXShared.Interfaces;
 

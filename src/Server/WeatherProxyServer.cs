@@ -275,7 +275,7 @@ namespace Weather.Server
 
 						item.Resort    = wsri.Name;			// use the proper case in the name of the resort
 						item.State	   = wsri.State_CC;		// ditto above - shouldn't ever change, but it looks nicer
-						item.AddItem(wsri, LocationItem.CacheTypeEnum.Forecast);	// add the weather info to the stored weather current location
+						item.AddItem(wsri, LocationItem.CacheTypeEnum.SkiReport);	// add the weather info to the stored weather current location
 					}
 				}
 			}

@@ -10,10 +10,9 @@ using PEXShared.Data;
 using PEXShared.Controls;
 using PEXShared.Interfaces;
 using PEXShared.Miscellaneous;
-using PEXShared.Weather;
 using PEXShared.Handler_Support;
 
-using Weather.Providers;
+using Weather.Handler_Support;
 
 
 using Weather.Forms;
@@ -137,8 +136,8 @@ namespace Weather.Prototype.Controls
             InitializeComponent();
             LocationSelector.LoopItems = true;
 
-            LocationSelector.SupportSimpleSelector = new TypeCSimpleSelectorHandler();
-            ForecastSelector.SupportSimpleSelector = new TypeBSimpleSelectorHandler();
+            LocationSelector.SupportSimpleSelector = new LocationBarHandler();
+            ForecastSelector.SupportSimpleSelector = new ForecastBarHandler();
 
             CurrentForecast.CustomFormChangeFocus += new CustomFormChangeFocus(OnCustomFormChangeFocus);
             sevenDayControl.CustomFormChangeFocus += new CustomFormChangeFocus(OnCustomFormChangeFocus);
