@@ -222,7 +222,7 @@ namespace PEXShared.Controls
 		}
 
 		#region ISupportTabbing
-		bool Move(int step)
+		bool Step(int step)
 		{
 			if (handler == null)
 				return false;
@@ -234,8 +234,8 @@ namespace PEXShared.Controls
 			return true;
 		}
 
-		public bool MoveUp() { return Move(-1); }
-		public bool MoveDown() { return Move(1); }
+		public bool MoveUp() { return Step(-1); }
+		public bool MoveDown() { return Step(1); }
 		public bool MoveLeft(bool bRocker) { return false; }
 		public bool MoveRight(bool bRocker) { return false; }
 

@@ -110,7 +110,7 @@ namespace PEXShared.Controls
 		}
 
 		#region ISupportTabbing
-		bool Move(int step)
+		bool Step(int step)
 		{
 			int index = selected + step;
 			if (index < 0 || index >= items.Count)
@@ -122,8 +122,8 @@ namespace PEXShared.Controls
 
 		public bool MoveUp() { return false; }
 		public bool MoveDown() { return false; }
-		public bool MoveLeft(bool bRocker) { return Move(-1); }
-		public bool MoveRight(bool bRocker) { return Move(1); }
+		public bool MoveLeft(bool bRocker) { return Step(-1); }
+		public bool MoveRight(bool bRocker) { return Step(1); }
 
 		public bool Action()
 		{

@@ -1,0 +1,160 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using PEXShared.Data;
+using Weather.Forms;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Weather.Tests
+{
+	/// <summary>
+	/// The channel as a user meets it: a fresh data folder with its settings and saved locations,
+	/// the real MainForm shown, and the dialogs it opens answered the way a user would.
+	/// </summary>
+	public class Channel : IDisposable
+	{
+		public readonly string Data = Path.Combine(Path.GetTempPath(), "weather-test-" + Guid.NewGuid().ToString("N"));
+		public MainForm Form;
+		/// <summary>The texts of the modal dialogs answered so far, in order.</summary>
+		public readonly List<string> Dialogs = new List<string>();
+		readonly Queue<Func<Form, bool>> answers = new Queue<Func<Form, bool>>();
+		readonly Timer answerTimer = new Timer();
+
+		public Channel(params string[] settings)
+		{
+			Directory.CreateDirectory(Data);
+			Environment.SetEnvironmentVariable("WEATHER_DATA", Data);
+			File.WriteAllLines(Path.Combine(Data, "settings.txt"), settings);
+			ExpressSettings.Reload();
+			answerTimer.Interval = 50;
+			answerTimer.Tick += delegate { AnswerOpenDialog(); };
+			answerTimer.Start();
+		}
+
+		public static LocationItem Zip(string zip)
+		{
+			LocationItem item = new LocationItem();
+			item.PostalCode = zip;
+			item.Country = "US";
+			return item;
+		}
+
+		/// <summary>Saves the locations as they stand, with the cache up to date for the units.</summary>
+		public Channel Saved(params LocationItem[] items)
+		{
+			WeatherCache.Instance.Items.AddRange(items);
+			WeatherCache.Instance.DefaultUnits = ExpressSettings.DefaultUnits;
+			WeatherCache.SaveToCache();
+			return this;
+		}
+
+		public Channel Start()
+		{
+			Form = new MainForm();
+			Form.Show();
+			Pump();
+			return this;
+		}
+
+		/// <summary>Lets the form handle what is queued, for about the time given.</summary>
+		public void Pump(int milliseconds = 100)
+		{
+			DateTime end = DateTime.Now.AddMilliseconds(milliseconds);
+			do
+			{
+				Application.DoEvents();
+				System.Threading.Thread.Sleep(10);
+			} while (DateTime.Now < end);
+		}
+
+		/// <summary>Waits until the condition holds, pumping; fails after the timeout.</summary>
+		public void Until(Func<bool> condition, int milliseconds = 10000)
+		{
+			DateTime end = DateTime.Now.AddMilliseconds(milliseconds);
+			while (!condition())
+			{
+				Assert.True(DateTime.Now < end, "timed out");
+				Pump(20);
+			}
+		}
+
+		/// <summary>The next modal dialog is answered by the action; it returns true once done.</summary>
+		public void Answer(Func<Form, bool> action)
+		{
+			answers.Enqueue(action);
+		}
+
+		/// <summary>The next modal dialog is closed with the result (a message box's button).</summary>
+		public void Answer(DialogResult result)
+		{
+			Answer(delegate(Form f) { f.DialogResult = result; return true; });
+		}
+
+		void AnswerOpenDialog()
+		{
+			if (answers.Count == 0)
+				return;
+			foreach (Form f in Application.OpenForms)
+			{
+				if (f.Modal && f.Visible)
+				{
+					string text = Text(f);
+					if (answers.Peek()(f))
+					{
+						answers.Dequeue();
+						Dialogs.Add(text);
+					}
+					return;
+				}
+			}
+		}
+
+		/// <summary>The title and every text a dialog shows, a message box's message included.</summary>
+		public static string Text(Form f)
+		{
+			string text = f.Text;
+			FieldInfo message = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+			if (message != null)
+				text += "\n" + message.GetValue(f);
+			foreach (Control c in f.Controls)
+				text += "\n" + c.Text;
+			return text;
+		}
+
+		public T Get<T>(string field)
+		{
+			return (T)typeof(MainForm).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Form);
+		}
+
+		public void Menu(string field)
+		{
+			Get<MenuItem>(field).PerformClick();
+			Pump();
+		}
+
+		public void Key(Keys key)
+		{
+			KeyEventArgs e = new KeyEventArgs(key);
+			typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Form, new object[] { e });
+			typeof(Control).GetMethod("OnKeyUp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Form, new object[] { e });
+			Pump();
+		}
+
+		public void Dispose()
+		{
+			answerTimer.Stop();
+			if (Form != null && !Form.IsDisposed)
+			{
+				Form.CloseEx();
+				Form.Dispose();
+			}
+			Pump(50);
+			Environment.SetEnvironmentVariable("WEATHER_DATA", null);
+			try { Directory.Delete(Data, true); } catch (IOException) { }
+		}
+	}
+}
