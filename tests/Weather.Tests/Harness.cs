@@ -136,6 +136,15 @@ namespace Weather.Tests
 			Pump();
 		}
 
+		/// <summary>A tap on the control at the point, in its client coordinates.</summary>
+		public void Tap(Control control, int x, int y)
+		{
+			MouseEventArgs e = new MouseEventArgs(MouseButtons.Left, 1, x, y, 0);
+			typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { e });
+			typeof(Control).GetMethod("OnMouseUp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { e });
+			Pump();
+		}
+
 		public void Key(Keys key)
 		{
 			KeyEventArgs e = new KeyEventArgs(key);

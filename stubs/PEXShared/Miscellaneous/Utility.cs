@@ -104,10 +104,10 @@ namespace PEXShared.Miscellaneous
 			form.Menu = menu;
 		}
 
-		/// <summary>Shows a help page that lies beside the channel's assembly, in Help/.</summary>
+		/// <summary>Shows a help page from the Help/ folder beside the program.</summary>
 		public static void ShowHelp(string page)
 		{
-			string dir = Path.GetDirectoryName(typeof(Utility).Assembly.Location);
+			string dir = AppDomain.CurrentDomain.BaseDirectory;
 			string file = Path.Combine(Path.Combine(dir, "Help"), page);
 			string html = File.Exists(file) ? File.ReadAllText(file) : "No help page " + page;
 			string text = Regex.Replace(Regex.Replace(html, @"<(br|/p|/h\d|/li)[^>]*>", "\r\n"), "<[^>]+>", "");
