@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Windows.Forms;
 using PEXShared.Data;
@@ -23,6 +25,8 @@ namespace Weather.Tests
 		public readonly List<string> Dialogs = new List<string>();
 		readonly Queue<Func<Form, bool>> answers = new Queue<Func<Form, bool>>();
 		readonly Timer answerTimer = new Timer();
+		/// <summary>The WeatherServer that Served() started, else null.</summary>
+		public WeatherServer.Server Server;
 
 		public Channel(params string[] settings)
 		{
@@ -50,6 +54,26 @@ namespace Weather.Tests
 			WeatherCache.Instance.DefaultUnits = ExpressSettings.DefaultUnits;
 			WeatherCache.SaveToCache();
 			return this;
+		}
+
+		/// <summary>Starts a WeatherServer on a free loopback port, with ServerURL pointing at it.</summary>
+		public Channel Served()
+		{
+			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			Server = new WeatherServer.Server();
+			Server.Start(port);
+			Setting("ServerURL", "http://127.0.0.1:" + port + "/");
+			return this;
+		}
+
+		/// <summary>Changes a setting in the settings file.</summary>
+		public void Setting(string key, string value)
+		{
+			ExpressSettings.Set(key, value);
+			ExpressSettings.Save();
 		}
 
 		public Channel Start()
@@ -153,6 +177,8 @@ namespace Weather.Tests
 				Form.Dispose();
 			}
 			Pump(50);
+			if (Server != null)
+				Server.Stop();
 			Environment.SetEnvironmentVariable("WEATHER_DATA", null);
 			try { Directory.Delete(Data, true); } catch (IOException) { }
 		}

@@ -62,6 +62,11 @@ namespace PEXShared.Server
 					dataStream = ms;
 				}
 			}
+			catch (WebException e)
+			{
+				// a server that answers an error says why in its reply's text
+				LastError = e.Response == null ? e.Message : ConvertStreamToString(e.Response.GetResponseStream(), true);
+			}
 			catch (Exception e)
 			{
 				LastError = e.Message;
