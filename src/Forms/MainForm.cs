@@ -695,7 +695,7 @@ namespace Weather.Forms
 						this.menuItemViewContents.MenuItems.Add(menuItemMarine);
 					}
 				}
-				else
+				else if (menuItemViewContents.MenuItems.Contains(menuItemMarine))
 				{
 					this.menuItemViewContents.MenuItems.Remove(menuItemMarine);
 				}
@@ -1096,7 +1096,7 @@ namespace Weather.Forms
 
 		private		void		menuUpdateLocation_Click(object sender, System.EventArgs e)
 		{
-			if (curItem == null)
+			if (curItem == null || ViewType == ViewTypes.Locations)
 			{
 				curItem					= locationsListHdlr.GetSelectedItem() as LocationItem;
 			}

@@ -21,7 +21,6 @@ namespace WeatherServer
 		public int Icon, Chance;
 		public string Sky, WindDirection;
 		public bool Snow;
-		readonly Random random;
 
 		/// <summary>The same numbers for the same place and date, whenever asked.</summary>
 		public static Random Random(string key, DateTime date)
@@ -34,7 +33,7 @@ namespace WeatherServer
 
 		public Day(Place place, DateTime date)
 		{
-			random = Random(place.City + place.State, date);
+			Random random = Random(place.City + place.State, date);
 			Date = date.Date;
 			double season = Math.Cos(2 * Math.PI * (date.DayOfYear - 15) / 365.25) * (place.Latitude < 0 ? -1 : 1);
 			double mean = place.MeanTemperature - place.SeasonalSwing * season + (random.NextDouble() - 0.5) * 8;
@@ -91,11 +90,6 @@ namespace WeatherServer
 		public static string UVDescription(int index)
 		{
 			return index <= 2 ? "Low" : index <= 5 ? "Moderate" : index <= 7 ? "High" : index <= 10 ? "Very High" : "Extreme";
-		}
-
-		public double Next(double scale)
-		{
-			return random.NextDouble() * scale;
 		}
 	}
 

@@ -59,10 +59,15 @@ namespace Weather.Tests
 			using (Channel c = new Channel().Served().Saved(Channel.Zip("10001"), Channel.Zip("60601")).Start())
 			{
 				List<LocationItem> items = WeatherCache.Instance.Items;
+				c.Answer(DialogResult.Yes);
+				c.Key(Keys.Return);
+				c.Until(() => c.Form.ViewType == MainForm.ViewTypes.LocationForecast);
+				Press(c, "Back");
+				items[0].Timestamp = "before";
 				c.Key(Keys.Down);
 				c.Menu("menuUpdateLocation");
 				c.Until(() => items[1].CacheAvailable);
-				Assert.False(items[0].CacheAvailable);
+				Assert.Equal("before", items[0].Timestamp);
 			}
 		}
 
@@ -76,6 +81,9 @@ namespace Weather.Tests
 				c.Answer(DialogResult.Yes);
 				c.Key(Keys.Return);
 				c.Until(() => c.Form.ViewType == MainForm.ViewTypes.LocationForecast);
+				items[1].Timestamp = "before";
+				Press(c, "Update");
+				c.Until(() => items[1].Timestamp != "before");
 				items[1].Timestamp = "before";
 				c.Menu("menuItemUpdate");
 				c.Until(() => items[1].Timestamp != "before");
