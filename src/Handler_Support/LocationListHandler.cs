@@ -29,6 +29,9 @@ namespace Weather.Handler_Support
                     // Clamps the selection after the removal, then shifts it by one past the ad
                     // row; deleting the last of three with an ad leaves index 2 pointing at the
                     // new last location.
+                    // With an ad, _Index is a list row: it is first taken back to a cache index.
+                    if (ShowAd())
+                        _Index--;
                     if (_Index >= WeatherCache.Instance.Items.Count)
                         _Index = WeatherCache.Instance.Items.Count - 1;
                     if (ShowAd())

@@ -60,6 +60,15 @@ namespace PEXShared.Forms
 			Menu = menu;
 		}
 
+		/// <summary>A form that is shown is the active one, as on the device, also where no window
+		/// manager activates it (Xvfb).</summary>
+		protected override void OnShown(System.EventArgs e)
+		{
+			base.OnShown(e);
+			if (ActiveForm != this)
+				OnActivated(e);
+		}
+
 		protected override void OnLoad(System.EventArgs e)
 		{
 			WindowState = FormWindowState.Normal;
