@@ -175,50 +175,6 @@ namespace PEXShared.Data
 		}
 	}
 
-	/// <summary>A plain "Key=Value" file in the data folder, read at first use and again when the data folder changes.</summary>
-	class KeyValueFile
-	{
-		readonly string name;
-		Dictionary<string, string> values;
-		string loadedFrom;
-
-		public KeyValueFile(string name)
-		{
-			this.name = name;
-		}
-
-		public Dictionary<string, string> Values
-		{
-			get
-			{
-				string file = DataFolder.File(name);
-				if (values == null || loadedFrom != file)
-				{
-					values = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-					loadedFrom = file;
-					if (File.Exists(file))
-					{
-						foreach (string line in File.ReadAllLines(file))
-						{
-							int eq = line.IndexOf('=');
-							if (eq > 0)
-								values[line.Substring(0, eq).Trim()] = line.Substring(eq + 1).Trim();
-						}
-					}
-				}
-				return values;
-			}
-		}
-
-		public void Save()
-		{
-			List<string> lines = new List<string>();
-			foreach (KeyValuePair<string, string> kv in Values)
-				lines.Add(kv.Key + "=" + kv.Value);
-			File.WriteAllLines(loadedFrom, lines.ToArray());
-		}
-	}
-
 	/// <summary>
 	/// The host's home screen settings, in homesettings.txt: ShowWeather (True when the home screen
 	/// shows a location's weather; off when absent) and WeatherLocation (that location).

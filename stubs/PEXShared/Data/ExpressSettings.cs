@@ -1,50 +1,24 @@
 // Part of the PEXShared stand-in: the host's settings, read from a plain "Key=Value" file,
 // settings.txt in the data folder. Absent keys take their defaults.
 using System;
-using System.Collections.Generic;
-using System.IO;
 using PEXShared.Miscellaneous;
 
 namespace PEXShared.Data
 {
 	public static class ExpressSettings
 	{
-		static Dictionary<string, string> values;
-		static string loadedFrom;
-
-		static Dictionary<string, string> Values
-		{
-			get
-			{
-				string file = DataFolder.File("settings.txt");
-				if (values == null || loadedFrom != file)
-				{
-					values = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-					loadedFrom = file;
-					if (File.Exists(file))
-					{
-						foreach (string line in File.ReadAllLines(file))
-						{
-							int eq = line.IndexOf('=');
-							if (eq > 0 && !line.StartsWith("#"))
-								values[line.Substring(0, eq).Trim()] = line.Substring(eq + 1).Trim();
-						}
-					}
-				}
-				return values;
-			}
-		}
+		static readonly KeyValueFile file = new KeyValueFile("settings.txt");
 
 		/// <summary>Forgets what was read, so the next read takes the file as it is now.</summary>
 		public static void Reload()
 		{
-			values = null;
+			file.Reload();
 		}
 
 		public static string Get(string key, string defaultValue)
 		{
 			string v;
-			return Values.TryGetValue(key, out v) ? v : defaultValue;
+			return file.Values.TryGetValue(key, out v) ? v : defaultValue;
 		}
 
 		public static bool GetBool(string key, bool defaultValue)
@@ -61,15 +35,12 @@ namespace PEXShared.Data
 
 		public static void Set(string key, object value)
 		{
-			Values[key] = value.ToString();
+			file.Values[key] = value.ToString();
 		}
 
 		public static void Save()
 		{
-			List<string> lines = new List<string>();
-			foreach (KeyValuePair<string, string> kv in Values)
-				lines.Add(kv.Key + "=" + kv.Value);
-			File.WriteAllLines(loadedFrom, lines.ToArray());
+			file.Save();
 		}
 
 		/// <summary>"English" (F, mph, in) or "Metric" (C, kph, cm).</summary>
