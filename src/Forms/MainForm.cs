@@ -643,6 +643,7 @@ namespace Weather.Forms
 					CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.PageOne, CMDBAR_PAGEONE));
 					this.CommandBar.Visible				= ExpressSettings.ShowToolbar;
 					this.ActiveControl					= SkiReportDetailControl;
+					SkiReportDetailControl.LocationItem	= curItem;
 					SkiReportDetailControl.Visible		= true;
 					break;
 

@@ -152,7 +152,9 @@ namespace Weather.Server
 			{
 				if (dataStream != null)
 				{
-					item.RadarImage = new System.Drawing.Bitmap(dataStream);
+					// Image.FromStream checks the data at once; Mono's Bitmap(Stream) takes a text
+					// reply and fails only when the image is drawn.
+					item.RadarImage = System.Drawing.Image.FromStream(dataStream);
 				}
 			}
 			catch

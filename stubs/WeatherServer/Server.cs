@@ -40,6 +40,8 @@ namespace WeatherServer
 		{
 			Atlas = new Atlas(dataFile);
 			Pages["express30_supercall.php"] = new Supercall(Atlas).Answer;
+			Pages["express30_weather.php"] = new Radar(Atlas).Answer;
+			Pages["express30_ski_reports.php"] = new SkiReports(Atlas).Answer;
 		}
 
 		public void Start(int port)

@@ -27,7 +27,7 @@ namespace Weather.Tests
 		}
 
 		/// <summary>Chooses the command bar's item as the keys do.</summary>
-		static void Press(Channel c, string text)
+		internal static void Press(Channel c, string text)
 		{
 			TuxedoCommandBar bar = c.Get<TuxedoCommandBar>("CommandBar");
 			bar.SetSelectedIndexToStart();
