@@ -70,7 +70,7 @@ namespace Weather.Tests
 				Open(c);
 				c.Until(() => c.Form.ViewType == MainForm.ViewTypes.LocationForecast);
 				Bitmap shown = null;
-				c.Answer(delegate(Form f) { shown = (Bitmap)((ImageViewerForm)f).Image; f.Close(); return true; });
+				c.Answer(delegate(Form f) { shown = (Bitmap)((ImageViewerForm)f).Image; f.Menu.MenuItems[0].PerformClick(); return true; });
 				UpdateTests.Press(c, "Radar");
 				c.Until(() => shown != null);
 				Assert.Equal(new Size(300, 300), shown.Size);

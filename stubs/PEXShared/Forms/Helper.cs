@@ -53,7 +53,8 @@ namespace PEXShared.Forms
 		}
 	}
 
-	/// <summary>Shows one image, scrolled when it is larger than the form, until the user closes it.</summary>
+	/// <summary>Shows one image, scrolled when it is larger than the form, until the user closes it
+	/// (its Done menu, Escape or Return).</summary>
 	public class ImageViewerForm : Form
 	{
 		PictureBox picture = new PictureBox();
@@ -66,6 +67,13 @@ namespace PEXShared.Forms
 			AutoScroll = true;
 			picture.SizeMode = PictureBoxSizeMode.AutoSize;
 			Controls.Add(picture);
+			Menu = new MainMenu(new MenuItem[] { new MenuItem(SharedStrings.Done, delegate { Close(); }) });
+			KeyPreview = true;
+			KeyDown += delegate(object sender, KeyEventArgs e)
+			{
+				if (e.KeyCode == Keys.Escape || e.KeyCode == Keys.Return)
+					Close();
+			};
 		}
 
 		public Image Image
