@@ -113,8 +113,8 @@ namespace WeatherServer
 		public string Distance(double km) { return Text(Metric ? km : km / 1.609344, "0"); }
 		/// <summary>Rain in cm or in.</summary>
 		public string Rain(double mm) { return Metric ? Text(mm / 10, "0.0") : Text(mm / 25.4, "0.00"); }
-		/// <summary>Snow depth with its unit, as "12in" or "30cm".</summary>
-		public string Snow(double cm) { return Metric ? Text(cm, "0") + "cm" : Text(cm / 2.54, "0") + "in"; }
+		/// <summary>Snow depth in cm or in; the channel adds the unit.</summary>
+		public string Snow(double cm) { return Text(Metric ? cm : cm / 2.54, "0"); }
 		public string Height(double m) { return Metric ? Text(m, "0.0") : Text(m / 0.3048, "0"); }
 		public string HeightUnit { get { return Metric ? "m" : "ft"; } }
 		/// <summary>Barometric pressure in cm or in of mercury.</summary>

@@ -30,7 +30,8 @@ namespace WeatherServer
 			if (resort != null)
 			{
 				reply.Append("match~");
-				foreach (string[] field in Supercall.SkiReport(resort, new Units(units == "Metric"), DateTime.Now))
+				// The reply carries no unit and the channel reads it as inches.
+				foreach (string[] field in Supercall.SkiReport(resort, new Units(false), DateTime.Now))
 					reply.Append(field[1].Replace('~', '-')).Append('~');
 				return Reply.Text(reply.ToString());
 			}

@@ -190,16 +190,16 @@ namespace WeatherServer
 			int percent = (int)Math.Round(100 * open), trails = (int)Math.Round(resort.Trails * open);
 			string[] fields = {
 				"ResortCode", resort.Code, "Name", resort.Name, "State_CC", resort.State,
-				"NewSnowMinimum", u.Snow(snow24), "NewSnowMaximum", u.Snow(snow24) + " - " + u.Snow(snow72),
+				"NewSnowMinimum", u.Snow(snow24), "NewSnowMaximum", u.Snow(snow72),
 				"SurfaceCondition", open == 0 ? "" : snow24 >= 5 ? "Powder" : snow72 >= 5 ? "Packed Powder" : "Machine Groomed",
-				"BaseMinimum", u.Snow(resort.BaseSnow * open), "BaseMaximum", "",
+				"BaseMinimum", u.Snow(resort.BaseSnow * open), "BaseMaximum", u.Snow(resort.BaseSnow),
 				"NumberOfOpenLifts", Math.Round(resort.Lifts * open).ToString(), "NumberOfOpenTrails", trails.ToString(),
 				"SnowMaking", open > 0 && new Day(place, now).High < 0 ? "YES" : "NO", "NightSkiing", resort.NightSkiing && open > 0 ? "YES" : "NO",
 				"Grooming", (trails / 3).ToString(), "SkiableMiles", (trails * 4 / 10).ToString(),
 				"SkiableAcres", Math.Round(resort.Acres * open).ToString(), "PercentOpen", percent.ToString(),
 				"CrossCountry", resort.CrossCountry && open > 0 ? "YES" : "NO", "SnowBoarding", resort.Snowboarding && open > 0 ? "YES" : "NO",
 				"Hours", resort.Hours, "OperatingStatus", open > 0 ? "This Resort is Open" : "Closed for the season",
-				"ProjectedOperations", "WINTER ONLY", "SnowComments", snow24 > 0 ? u.Snow(snow24) + " of new snow in the last 24 hours." : "",
+				"ProjectedOperations", "WINTER ONLY", "SnowComments", snow24 > 0 ? u.Snow(snow24) + (u.Metric ? " cm" : " in") + " of new snow in the last 24 hours." : "",
 				"Comments", resort.Comments };
 			List<string[]> report = new List<string[]>();
 			for (int i = 0; i < fields.Length; i += 2)
