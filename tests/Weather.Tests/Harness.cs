@@ -21,8 +21,9 @@ namespace Weather.Tests
 		public MainForm Form;
 		/// <summary>The texts of the modal dialogs answered so far, in order.</summary>
 		public readonly List<string> Dialogs = new List<string>();
-		readonly Queue<Func<Form, bool>> answers = new Queue<Func<Form, bool>>();
+		readonly List<Func<Form, bool>> answers = new List<Func<Form, bool>>();
 		readonly Timer answerTimer = new Timer();
+		bool answering;
 
 		public Channel(params string[] settings)
 		{
@@ -85,7 +86,7 @@ namespace Weather.Tests
 		/// <summary>The next modal dialog is answered by the action; it returns true once done.</summary>
 		public void Answer(Func<Form, bool> action)
 		{
-			answers.Enqueue(action);
+			answers.Add(action);
 		}
 
 		/// <summary>The next modal dialog is closed with the result (a message box's button).</summary>
@@ -96,21 +97,31 @@ namespace Weather.Tests
 
 		void AnswerOpenDialog()
 		{
-			if (answers.Count == 0)
+			if (answers.Count == 0 || answering)
 				return;
-			foreach (Form f in Application.OpenForms)
+			// the topmost: a message box over a modal form is answered first
+			Form f = null;
+			foreach (Form open in Application.OpenForms)
+				if (open.Modal && open.Visible)
+					f = open;
+			if (f == null)
+				return;
+			// Answered outside this tick, and taken off the queue first: Mono does not tick a timer
+			// again until its tick returns, and closing a form may open the next dialog.
+			answering = true;
+			f.BeginInvoke(new MethodInvoker(delegate
 			{
-				if (f.Modal && f.Visible)
+				answering = false;
+				Func<Form, bool> answer = answers[0];
+				answers.RemoveAt(0);
+				string text = Text(f);
+				Dialogs.Add(text);
+				if (!answer(f))
 				{
-					string text = Text(f);
-					if (answers.Peek()(f))
-					{
-						answers.Dequeue();
-						Dialogs.Add(text);
-					}
-					return;
+					answers.Insert(0, answer);
+					Dialogs.RemoveAt(Dialogs.LastIndexOf(text));
 				}
-			}
+			}));
 		}
 
 		/// <summary>The title and every text a dialog shows, a message box's message included.</summary>
