@@ -167,13 +167,7 @@ namespace Weather.Tests
 				Assert.Equal(ad, list.GetSelectedIndex());
 				Assert.Equal("60601", Desc(list.GetSelectedItem()));
 
-				c.Answer(delegate(Form f)
-				{
-					RenderedField code = (RenderedField)typeof(NewLocationForm).GetField("codeField", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
-					code.StrFieldValue = "30301";
-					f.DialogResult = DialogResult.OK;
-					return true;
-				});
+				c.Answer(f => new LocationForm(f).Do("=30301").Ok());
 				c.Menu("menuNewLocation");
 				Assert.Equal(ad + 1, list.GetSelectedIndex());
 				Assert.Equal("30301", Desc(list.GetSelectedItem()));
