@@ -28,6 +28,8 @@ namespace Weather.Tests
 		/// <summary>The WeatherServer that Served() started, else null.</summary>
 		public WeatherServer.Server Server;
 		bool answering;
+		DateTime unansweredSince = DateTime.MaxValue;
+		string unanswered;
 
 		public Channel(params string[] settings)
 		{
@@ -121,15 +123,25 @@ namespace Weather.Tests
 
 		void AnswerOpenDialog()
 		{
-			if (answers.Count == 0 || answering)
+			if (answering)
 				return;
 			// the topmost: a message box over a modal form is answered first
 			Form f = null;
 			foreach (Form open in Application.OpenForms)
 				if (open.Modal && open.Visible)
 					f = open;
-			if (f == null)
+			if (f == null || answers.Count == 0)
+			{
+				// A dialog no answer was given for is cancelled after a while, and the test fails
+				// instead of hanging.
+				unansweredSince = f == null ? DateTime.MaxValue : unansweredSince == DateTime.MaxValue ? DateTime.Now : unansweredSince;
+				if (f != null && DateTime.Now - unansweredSince > TimeSpan.FromSeconds(10))
+				{
+					unanswered = Text(f);
+					f.DialogResult = DialogResult.Cancel;
+				}
 				return;
+			}
 			// Answered outside this tick, and taken off the queue first: Mono does not tick a timer
 			// again until its tick returns, and closing a form may open the next dialog.
 			answering = true;
@@ -201,6 +213,7 @@ namespace Weather.Tests
 				Server.Stop();
 			Environment.SetEnvironmentVariable("WEATHER_DATA", null);
 			try { Directory.Delete(Data, true); } catch (IOException) { }
+			Assert.True(unanswered == null, "a dialog was left unanswered: " + unanswered);
 		}
 	}
 }
