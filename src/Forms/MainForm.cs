@@ -143,6 +143,12 @@ namespace Weather.Forms
 			AdsBanner.EventTickerChanged					+= new EventTickerChanged(AdsBanner_EventTickerChanged);
 			AdsBanner.Size									= new System.Drawing.Size(240, VerticalTickerControl.TickerHeight);
 			CommandBar.CommandBarItemClicked				+= new PEXShared.Controls.CommandBarItemClicked(CommandBar_CommandBarItemClicked);
+			LocationsList.CustomFormChangeFocus				+= new CustomFormChangeFocus(OnCustomFormChangeFocus);
+			TwoDayDetailedList.CustomFormChangeFocus		+= new CustomFormChangeFocus(OnCustomFormChangeFocus);
+			AirportLocationList.CustomFormChangeFocus		+= new CustomFormChangeFocus(OnCustomFormChangeFocus);
+			SkiResortList.CustomFormChangeFocus				+= new CustomFormChangeFocus(OnCustomFormChangeFocus);
+			CommandBar.CustomFormChangeFocus				+= new CustomFormChangeFocus(OnCustomFormChangeFocus);
+			AdsBanner.CustomFormChangeFocus					+= new CustomFormChangeFocus(OnCustomFormChangeFocus);
 
 			InitializeTitleBarCommandBar(CommandBar, SharedStrings.AppNameShort + Strings.Weather);
 
@@ -562,7 +568,7 @@ namespace Weather.Forms
 					}
 					if (curItem.MarineAvailable)
 					{
-						CommandBar.AddItem(new TuxedoCommandBarItem(Strings.Marine, CMDBAR_MARINE));
+						CommandBar.AddItem(new TuxedoCommandBarItem(ForecastControl.DisplayMarineForecast ? Strings.SevenDay : Strings.Marine, CMDBAR_MARINE));
 					}
 					else
 					{
@@ -576,7 +582,8 @@ namespace Weather.Forms
 				case ViewTypes.Location2Day:
 					// The two-day view hides the Marine menu item. UpdateMenuItemsState adds it
 					// back on the next view change, but only for GPS locations.
-					this.menuItemViewContents.MenuItems.Remove(menuItemMarine);
+					if (menuItemViewContents.MenuItems.Contains(menuItemMarine))
+						this.menuItemViewContents.MenuItems.Remove(menuItemMarine);
 					SetMainMenu(viewMenu);
 					CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Back, CMDBAR_BACK));
 					CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Update, CMDBAR_UPDATE));
@@ -1847,6 +1854,8 @@ namespace Weather.Forms
         private RenderedListControl rlMenu;
         private MenuItem menuItemUpdate;
         private MenuItem menuItem2;
+        private MenuItem menuShare;
+        private MenuItem menuShare2;
 
 		private void InitializeComponent()
 		{
@@ -1890,6 +1899,8 @@ namespace Weather.Forms
 			this.menuItemOK = new System.Windows.Forms.MenuItem();
 			this.menuItemUpdate = new System.Windows.Forms.MenuItem();
 			this.menuItem2 = new System.Windows.Forms.MenuItem();
+			this.menuShare = new System.Windows.Forms.MenuItem();
+			this.menuShare2 = new System.Windows.Forms.MenuItem();
 			this.SuspendLayout();
 			// 
 			// mainMenuWeather
@@ -2065,6 +2076,7 @@ namespace Weather.Forms
 			this.menuItemViewContents.MenuItems.Add(this.menuItemRadar);
 			this.menuItemViewContents.MenuItems.Add(this.menuItemMarine);
 			this.menuItemViewContents.MenuItems.Add(this.menuWeatherAlerts);
+			this.menuItemViewContents.MenuItems.Add(this.menuShare);
 			this.menuItemViewContents.MenuItems.Add(this.menuItem8);
 			this.menuItemViewContents.MenuItems.Add(this.menuItemPageOne);
 			// 
@@ -2092,6 +2104,7 @@ namespace Weather.Forms
 			// 
 			this.viewMenu2.MenuItems.Add(this.menuItemBack);
 			this.viewMenu2.MenuItems.Add(this.menuItem2PageOne);
+			this.viewMenu2.MenuItems.Add(this.menuShare2);
 			// 
 			// menuItemBack
 			// 
@@ -2116,6 +2129,13 @@ namespace Weather.Forms
 			// menuItem2
 			// 
 			this.menuItem2.Text = "-";
+			// 
+			// menuShare, menuShare2
+			// 
+			this.menuShare.Text = "Share";
+			this.menuShare.Click += new System.EventHandler(this.menuShare_Click);
+			this.menuShare2.Text = "Share";
+			this.menuShare2.Click += new System.EventHandler(this.menuShare_Click);
 			// 
 			// MainForm
 			// 

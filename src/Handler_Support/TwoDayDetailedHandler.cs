@@ -37,9 +37,9 @@ namespace Weather.Handler_Support
                     {
                         // Each cached item is copied, so the list holds its own instances rather
                         // than the cache's objects.
-                        WeaForecastItem item = new WeaForecastItem((WeaForecastItem)(enumerator.Current));
+                        WeaForecastItem item = enumerator.Current as WeaForecastItem;
                         if (item != null)
-                            _Items.Add(item);
+                            _Items.Add(new WeaForecastItem(item));
                     }
                 }
             }

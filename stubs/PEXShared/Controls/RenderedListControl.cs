@@ -40,6 +40,16 @@ namespace PEXShared.Controls
 			holdTimer.Tick += new EventHandler(holdTimer_Tick);
 		}
 
+		/// <summary>A handle asked for before the form has one (a handler measuring text in the
+		/// form's constructor) is made after the form's, so the list is drawn inside the form.</summary>
+		protected override void CreateHandle()
+		{
+			if (Parent != null && !Parent.IsHandleCreated)
+				Parent.Handle.ToString();
+			if (!IsHandleCreated)
+				base.CreateHandle();
+		}
+
 		public BaseListHandler SupportRenderedListHandler
 		{
 			get { return handler; }

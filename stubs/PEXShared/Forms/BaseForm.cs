@@ -60,6 +60,15 @@ namespace PEXShared.Forms
 			Menu = menu;
 		}
 
+		/// <summary>The arrow keys move the ISupportTabbing focus through the form's key events; they
+		/// don't move the window focus between the form's controls.</summary>
+		protected override bool ProcessDialogKey(Keys keyData)
+		{
+			if (keyData == Keys.Left || keyData == Keys.Right || keyData == Keys.Up || keyData == Keys.Down)
+				return false;
+			return base.ProcessDialogKey(keyData);
+		}
+
 		protected override void OnLoad(System.EventArgs e)
 		{
 			WindowState = FormWindowState.Normal;

@@ -1,0 +1,332 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Reflection;
+using System.Windows.Forms;
+using PEXShared.Controls;
+using PEXShared.Data;
+using PEXShared.Forms;
+using PEXShared.Handler_Support;
+using PEXShared.Interfaces;
+using PEXShared.Miscellaneous;
+using Weather.Controls;
+using Weather.Forms;
+using Weather.Handler_Support;
+using Xunit;
+using View = Weather.Forms.MainForm.ViewTypes;
+
+namespace Weather.Tests
+{
+	/// <summary>A location's views, reached from the list as a user does, with data from the WeatherServer.</summary>
+	public class ForecastViewTests
+	{
+		static LocationItem Place(string zip, string country)
+		{
+			LocationItem item = Channel.Zip(zip);
+			item.Country = country;
+			return item;
+		}
+
+		/// <summary>The location fetched and opened from the list.</summary>
+		static Channel Opened(string zip, string country = "US")
+		{
+			Channel c = new Channel().Served().Saved(Place(zip, country)).Start();
+			c.Answer(DialogResult.Yes);
+			c.Key(Keys.Return);
+			c.Until(() => c.Form.ViewType == View.LocationForecast);
+			return c;
+		}
+
+		static ForecastControl Grid(Channel c)
+		{
+			return c.Get<ForecastControl>("ForecastControl");
+		}
+
+		static string[] Bar(Channel c)
+		{
+			TuxedoCommandBar bar = c.Get<TuxedoCommandBar>("CommandBar");
+			List<string> texts = new List<string>();
+			for (int i = 0; i < bar.Count; i++)
+				texts.Add(bar.GetItem(i).Text);
+			return texts.ToArray();
+		}
+
+		static void Press(Channel c, string text)
+		{
+			TuxedoCommandBar bar = c.Get<TuxedoCommandBar>("CommandBar");
+			c.Tap(bar, bar.Width * Array.IndexOf(Bar(c), text) / bar.Count + 5, 5);
+		}
+
+		/// <summary>A key as the window delivers it: a key the form takes for itself never reaches KeyDown.</summary>
+		static void Send(Channel c, Keys key, bool up = true)
+		{
+			Message m = Message.Create(c.Form.Handle, 0x100, (IntPtr)key, IntPtr.Zero);
+			if (!c.Form.PreProcessMessage(ref m))
+				typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c.Form, new object[] { new KeyEventArgs(key) });
+			if (up)
+				typeof(Control).GetMethod("OnKeyUp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c.Form, new object[] { new KeyEventArgs(key) });
+			c.Pump();
+		}
+
+		static string Day(int days)
+		{
+			return DateTime.Today.AddDays(days).DayOfWeek.ToString();
+		}
+
+		[Fact]
+		public void OpeningALocationShowsItsGridUnderItsTitleWithTheCommandsItsDataAllows()
+		{
+			using (Channel c = Opened("10001"))
+			{
+				ForecastControl grid = Grid(c);
+				Assert.Equal("10001", c.Form.Text);
+				Assert.True(grid.Visible);
+				Assert.IsType<WeaCurrentLocation>(grid.GetSelectedObject());
+				grid.SetSelectedIndexToEnd();
+				Assert.Equal(7, grid.GetSelectedIndex());
+				Assert.Equal(Day(6), ((WeaForecastItem)grid.GetSelectedObject()).DayOfWeek);
+				Assert.Equal(new[] { "Back", "Update", "Radar", "Marine" }, Bar(c));
+			}
+			using (Channel c = Opened("75001", "FR"))
+				Assert.Equal(new[] { "Back", "Update", "Page One" }, Bar(c));
+		}
+
+		[Fact]
+		public void TheHostsInitialLocationOpensStraightIntoItAndBackLeavesTheChannel()
+		{
+			using (Channel c = new Channel().Served().Saved(Channel.Zip("60601")))
+			{
+				LocationItem item = WeatherCache.Instance.Items[0];
+				c.Form = new MainForm();
+				c.Form.Properties["InitialLocation"] = item;
+				c.Answer(DialogResult.Yes);
+				c.Form.Show();
+				c.Until(() => c.Form.ViewType == View.LocationForecast);
+				Assert.Equal("Chicago, IL", UpdateTests.Current(item).Name);
+				Assert.Equal("60601", c.Form.Text);
+				Press(c, "Back");
+				Assert.False(c.Form.Visible);
+			}
+		}
+
+		[Fact]
+		public void TheCurrentConditionsCellOpensTheAirportObservations()
+		{
+			using (Channel c = Opened("10001"))
+			{
+				c.Tap(Grid(c), 10, 10);
+				Assert.Equal(View.Current, c.Form.ViewType);
+				RenderedListControl list = c.Get<RenderedListControl>("AirportLocationList");
+				BaseListHandler rows = list.SupportRenderedListHandler;
+				Assert.Equal(4, rows.GetNumItems());
+				Assert.Equal("New York Kennedy International (JFK)", ((WeaCurrentLocation)rows.GetItem(1)).Name);
+				Assert.True(rows.GetItemSize(1) > 8 * Constants.FontNormalHeight);
+				Assert.Equal(c.Form.PointToScreen(list.Location), list.PointToScreen(Point.Empty));
+			}
+		}
+
+		[Fact]
+		public void TheFirstTwoDaysOpenTheTwoDayListOnTheirDayAndALaterDayItsDetail()
+		{
+			using (Channel c = Opened("10001"))
+			{
+				TwoDayDetailedHandler twoDay = c.Get<TwoDayDetailedHandler>("twodayListHdlr");
+				for (int day = 0; day < 3; day++)
+				{
+					Grid(c).SetSelectedIndexToStart();
+					for (int i = 0; i <= day; i++)
+						Send(c, Keys.Right);
+					Send(c, Keys.Return);
+					if (day < 2)
+					{
+						Assert.Equal(View.Location2Day, c.Form.ViewType);
+						Assert.Equal(day, twoDay.GetSelectedIndex());
+						Assert.Equal(Day(day), ((WeaForecastItem)twoDay.GetSelectedItem()).DayOfWeek);
+						Assert.True(c.Get<MenuItem>("menuItemViewContents").MenuItems.Contains(c.Get<MenuItem>("menuWeatherAlerts")));
+					}
+					else
+					{
+						Assert.Equal(View.ForecastDetail, c.Form.ViewType);
+						Assert.Equal(Day(day), ((WeaForecastItem)c.Get<WeaItemDetailControl>("ItemDetailControl").Item).DayOfWeek);
+					}
+					c.Menu(day < 2 ? "menuItemBack2" : "menuItemBack");
+				}
+			}
+		}
+
+		[Fact]
+		public void MarineSwitchesTheGridToTheMarineForecastAndBack()
+		{
+			using (Channel c = Opened("10001"))
+			{
+				ForecastControl grid = Grid(c);
+				Press(c, "Marine");
+				Assert.True(grid.DisplayMarineForecast);
+				Assert.Equal("7-Day", c.Get<MenuItem>("menuItemMarine").Text);
+				Assert.Equal("7-Day", Bar(c)[3]);
+				c.Tap(grid, 130, 10);
+				Assert.Equal(View.MarineDetail, c.Form.ViewType);
+				WeaMarineForecastItem item = (WeaMarineForecastItem)c.Get<WeaItemDetailControl>("ItemDetailControl").Item;
+				Assert.Equal(Day(0) + " Night", item.DayOfWeek + " " + item.DaySegment);
+				Press(c, "Back");
+				Press(c, "7-Day");
+				Assert.False(grid.DisplayMarineForecast);
+				Assert.Equal("Marine", Bar(c)[3]);
+				grid.SetSelectedIndexToStart();
+				Assert.IsType<WeaCurrentLocation>(grid.GetSelectedObject());
+			}
+		}
+
+		[Fact]
+		public void AlertsOpenFromTheBannerAndTheMenuAndAPlaceWithoutSaysSo()
+		{
+			using (Channel c = Opened("60601"))
+			{
+				WeatherWatchControl alerts = c.Get<WeatherWatchControl>("WeatherAlertList");
+				c.Tap(Grid(c), 120, 5);
+				Assert.Equal(View.AlertDetail, c.Form.ViewType);
+				string text = "";
+				foreach (object line in (System.Collections.IEnumerable)typeof(WeatherWatchControl).GetField("allLines", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(alerts))
+					text += line.GetType().GetField("text").GetValue(line) + " ";
+				Assert.Matches("^Wind Advisory FROM THE National Weather Service Chicago +Issued: .+ +Expires: .+ +Southwest winds .* vehicles\\.", text);
+				Press(c, "Back");
+				Send(c, Keys.Return);
+				Assert.Equal(View.AlertDetail, c.Form.ViewType);
+				Press(c, "Back");
+				c.Menu("menuWeatherAlerts");
+				Assert.Equal(View.AlertDetail, c.Form.ViewType);
+			}
+			using (Channel c = Opened("75001", "FR"))
+			{
+				c.Answer(DialogResult.OK);
+				c.Menu("menuWeatherAlerts");
+				Assert.Contains("There are no weather alerts for this location.", c.Dialogs[1]);
+				Assert.Equal(View.LocationForecast, c.Form.ViewType);
+			}
+		}
+
+		[Fact]
+		public void BackReturnsEachViewToTheOneItCameFromDownToTheList()
+		{
+			using (Channel c = Opened("10001"))
+			{
+				c.Tap(Grid(c), 10, 10);
+				c.Menu("menuItemBack");
+				Assert.Equal(View.LocationForecast, c.Form.ViewType);
+				Press(c, "Marine");
+				c.Tap(Grid(c), 10, 10);
+				Press(c, "Back");
+				Assert.Equal(View.LocationForecast, c.Form.ViewType);
+				Press(c, "Back");
+				Assert.Equal(View.Locations, c.Form.ViewType);
+				Assert.True(c.Form.Visible);
+				Assert.Empty(c.Get<Stack<View>>("CallStack"));
+			}
+		}
+
+		[Fact]
+		public void KeysMoveThroughTheCellsTheCommandBarAndTheBanner()
+		{
+			using (Channel c = Opened("10001"))
+			{
+				ForecastControl grid = Grid(c);
+				TuxedoCommandBar bar = c.Get<TuxedoCommandBar>("CommandBar");
+				Send(c, Keys.Left);
+				Assert.Same(bar, c.Form.ActiveControl);
+				Assert.Equal(3, bar.SelectedIndex);
+				Send(c, Keys.Right);
+				Assert.Same(grid, c.Form.ActiveControl);
+				Assert.Equal(0, grid.GetSelectedIndex());
+				Send(c, Keys.Down);
+				Send(c, Keys.Right);
+				Assert.Equal(3, grid.GetSelectedIndex());
+				Send(c, (Keys)0x83, false);
+				Send(c, Keys.Up);
+				Assert.Equal(2, grid.GetSelectedIndex());
+				Send(c, (Keys)0x83, false);
+				Send(c, Keys.Down);
+				Send(c, Keys.Up);
+				Assert.Equal(1, grid.GetSelectedIndex());
+				Send(c, Keys.Up);
+				Assert.Same(bar, c.Form.ActiveControl);
+				Send(c, Keys.Up);
+				Assert.Equal(7, grid.GetSelectedIndex());
+				Send(c, Keys.Down);
+				Send(c, Keys.Return);
+				Assert.True(grid.DisplayMarineForecast);
+			}
+			using (Channel c = Opened("60601"))
+			{
+				ForecastControl grid = Grid(c);
+				Send(c, Keys.Left);
+				Assert.Equal(-1, grid.GetSelectedIndex());
+				Send(c, Keys.Up);
+				Assert.Same(c.Get<TuxedoCommandBar>("CommandBar"), c.Form.ActiveControl);
+				Send(c, Keys.Down);
+				Send(c, Keys.Down);
+				Send(c, Keys.Down);
+				Assert.Equal(2, grid.GetSelectedIndex());
+				Send(c, Keys.Up);
+				Send(c, Keys.Up);
+				Assert.Equal(-1, grid.GetSelectedIndex());
+			}
+		}
+
+		class Host : IProvideCommonService
+		{
+			public readonly List<object> Shared = new List<object>();
+			public void ChannelFormReady(string channel, BaseForm form) { }
+			public void ChannelFormClosing(BaseForm form) { }
+			public void ShareContent(BaseForm form, ShareContext context, object content)
+			{
+				Shared.Add(context);
+				Shared.Add(content);
+			}
+		}
+
+		[Fact]
+		public void ShareHandsTheHostTheItemShown()
+		{
+			Host host = new Host();
+			Utility.CommonService = host;
+			try
+			{
+				using (Channel c = Opened("60601"))
+				{
+					c.Menu("menuShare");
+					Assert.Equal(ShareContext.Item, host.Shared[0]);
+					Assert.IsType<WeaCurrentLocation>(host.Shared[1]);
+					c.Key(Keys.Up);
+					c.Key(Keys.Return);
+					c.Menu("menuShare");
+					Assert.Equal(ShareContext.List, host.Shared[2]);
+					Assert.Equal("Wind Advisory", ((WeaWatchItem)host.Shared[3]).Title);
+					Press(c, "Back");
+					c.Tap(Grid(c), 10, 50);
+					c.Menu("menuShare2");
+					Assert.IsType<WeaCurrentLocation>(host.Shared[5]);
+				}
+			}
+			finally
+			{
+				Utility.CommonService = null;
+			}
+		}
+
+		[Fact]
+		public void ATapOnAListMovesTheKeyboardFocusToIt()
+		{
+			using (Channel c = Opened("10001"))
+			{
+				Send(c, Keys.Right);
+				Send(c, Keys.Return);
+				RenderedListControl list = c.Get<RenderedListControl>("TwoDayDetailedList");
+				Send(c, Keys.Left);
+				Assert.Same(c.Get<TuxedoCommandBar>("CommandBar"), c.Form.ActiveControl);
+				c.Tap(list, 5, 5);
+				Assert.Same(list, c.Form.ActiveControl);
+				Assert.True(list.HasFocus);
+			}
+		}
+	}
+}
