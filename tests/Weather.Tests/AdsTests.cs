@@ -105,8 +105,7 @@ namespace Weather.Tests
 			{
 				List<string> shown = StartWatchingBanner(c);
 				c.Until(() => shown.Contains("More weather extras"));
-				typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance)
-					.Invoke(c.Get<VerticalTickerControl>("AdsBanner"), new object[] { new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) });
+				Channel.Raise(c.Get<VerticalTickerControl>("AdsBanner"), "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
 				c.Pump();
 				Assert.True(c.Form.IsDisposed);
 				Assert.Equal(CommonViewType.Extras, c.Form.ReturnType);

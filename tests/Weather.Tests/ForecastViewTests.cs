@@ -51,23 +51,6 @@ namespace Weather.Tests
 			return texts.ToArray();
 		}
 
-		static void Press(Channel c, string text)
-		{
-			TuxedoCommandBar bar = c.Get<TuxedoCommandBar>("CommandBar");
-			c.Tap(bar, bar.Width * Array.IndexOf(Bar(c), text) / bar.Count + 5, 5);
-		}
-
-		/// <summary>A key as the window delivers it: a key the form takes for itself never reaches KeyDown.</summary>
-		static void Send(Channel c, Keys key, bool up = true)
-		{
-			Message m = Message.Create(c.Form.Handle, 0x100, (IntPtr)key, IntPtr.Zero);
-			if (!c.Form.PreProcessMessage(ref m))
-				typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c.Form, new object[] { new KeyEventArgs(key) });
-			if (up)
-				typeof(Control).GetMethod("OnKeyUp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c.Form, new object[] { new KeyEventArgs(key) });
-			c.Pump();
-		}
-
 		static string Day(int days)
 		{
 			return DateTime.Today.AddDays(days).DayOfWeek.ToString();
@@ -104,7 +87,7 @@ namespace Weather.Tests
 				c.Until(() => c.Form.ViewType == View.LocationForecast);
 				Assert.Equal("Chicago, IL", UpdateTests.Current(item).Name);
 				Assert.Equal("60601", c.Form.Text);
-				Press(c, "Back");
+				c.Press("Back");
 				Assert.False(c.Form.Visible);
 			}
 		}
@@ -135,8 +118,8 @@ namespace Weather.Tests
 				{
 					Grid(c).SetSelectedIndexToStart();
 					for (int i = 0; i <= day; i++)
-						Send(c, Keys.Right);
-					Send(c, Keys.Return);
+						c.Key(Keys.Right);
+					c.Key(Keys.Return);
 					if (day < 2)
 					{
 						Assert.Equal(View.Location2Day, c.Form.ViewType);
@@ -160,7 +143,7 @@ namespace Weather.Tests
 			using (Channel c = Opened("10001"))
 			{
 				ForecastControl grid = Grid(c);
-				Press(c, "Marine");
+				c.Press("Marine");
 				Assert.True(grid.DisplayMarineForecast);
 				Assert.Equal("7-Day", c.Get<MenuItem>("menuItemMarine").Text);
 				Assert.Equal("7-Day", Bar(c)[3]);
@@ -168,8 +151,8 @@ namespace Weather.Tests
 				Assert.Equal(View.MarineDetail, c.Form.ViewType);
 				WeaMarineForecastItem item = (WeaMarineForecastItem)c.Get<WeaItemDetailControl>("ItemDetailControl").Item;
 				Assert.Equal(Day(0) + " Night", item.DayOfWeek + " " + item.DaySegment);
-				Press(c, "Back");
-				Press(c, "7-Day");
+				c.Press("Back");
+				c.Press("7-Day");
 				Assert.False(grid.DisplayMarineForecast);
 				Assert.Equal("Marine", Bar(c)[3]);
 				grid.SetSelectedIndexToStart();
@@ -189,10 +172,10 @@ namespace Weather.Tests
 				foreach (object line in (System.Collections.IEnumerable)typeof(WeatherWatchControl).GetField("allLines", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(alerts))
 					text += line.GetType().GetField("text").GetValue(line) + " ";
 				Assert.Matches("^Wind Advisory FROM THE National Weather Service Chicago +Issued: .+ +Expires: .+ +Southwest winds .* vehicles\\.", text);
-				Press(c, "Back");
-				Send(c, Keys.Return);
+				c.Press("Back");
+				c.Key(Keys.Return);
 				Assert.Equal(View.AlertDetail, c.Form.ViewType);
-				Press(c, "Back");
+				c.Press("Back");
 				c.Menu("menuWeatherAlerts");
 				Assert.Equal(View.AlertDetail, c.Form.ViewType);
 			}
@@ -213,11 +196,11 @@ namespace Weather.Tests
 				c.Tap(Grid(c), 10, 10);
 				c.Menu("menuItemBack");
 				Assert.Equal(View.LocationForecast, c.Form.ViewType);
-				Press(c, "Marine");
+				c.Press("Marine");
 				c.Tap(Grid(c), 10, 10);
-				Press(c, "Back");
+				c.Press("Back");
 				Assert.Equal(View.LocationForecast, c.Form.ViewType);
-				Press(c, "Back");
+				c.Press("Back");
 				Assert.Equal(View.Locations, c.Form.ViewType);
 				Assert.True(c.Form.Visible);
 				Assert.Empty(c.Get<Stack<View>>("CallStack"));
@@ -231,43 +214,43 @@ namespace Weather.Tests
 			{
 				ForecastControl grid = Grid(c);
 				TuxedoCommandBar bar = c.Get<TuxedoCommandBar>("CommandBar");
-				Send(c, Keys.Left);
+				c.Key(Keys.Left);
 				Assert.Same(bar, c.Form.ActiveControl);
 				Assert.Equal(3, bar.SelectedIndex);
-				Send(c, Keys.Right);
+				c.Key(Keys.Right);
 				Assert.Same(grid, c.Form.ActiveControl);
 				Assert.Equal(0, grid.GetSelectedIndex());
-				Send(c, Keys.Down);
-				Send(c, Keys.Right);
+				c.Key(Keys.Down);
+				c.Key(Keys.Right);
 				Assert.Equal(3, grid.GetSelectedIndex());
-				Send(c, (Keys)0x83, false);
-				Send(c, Keys.Up);
+				c.Key((Keys)0x83, false);
+				c.Key(Keys.Up);
 				Assert.Equal(2, grid.GetSelectedIndex());
-				Send(c, (Keys)0x83, false);
-				Send(c, Keys.Down);
-				Send(c, Keys.Up);
+				c.Key((Keys)0x83, false);
+				c.Key(Keys.Down);
+				c.Key(Keys.Up);
 				Assert.Equal(1, grid.GetSelectedIndex());
-				Send(c, Keys.Up);
+				c.Key(Keys.Up);
 				Assert.Same(bar, c.Form.ActiveControl);
-				Send(c, Keys.Up);
+				c.Key(Keys.Up);
 				Assert.Equal(7, grid.GetSelectedIndex());
-				Send(c, Keys.Down);
-				Send(c, Keys.Return);
+				c.Key(Keys.Down);
+				c.Key(Keys.Return);
 				Assert.True(grid.DisplayMarineForecast);
 			}
 			using (Channel c = Opened("60601"))
 			{
 				ForecastControl grid = Grid(c);
-				Send(c, Keys.Left);
+				c.Key(Keys.Left);
 				Assert.Equal(-1, grid.GetSelectedIndex());
-				Send(c, Keys.Up);
+				c.Key(Keys.Up);
 				Assert.Same(c.Get<TuxedoCommandBar>("CommandBar"), c.Form.ActiveControl);
-				Send(c, Keys.Down);
-				Send(c, Keys.Down);
-				Send(c, Keys.Down);
+				c.Key(Keys.Down);
+				c.Key(Keys.Down);
+				c.Key(Keys.Down);
 				Assert.Equal(2, grid.GetSelectedIndex());
-				Send(c, Keys.Up);
-				Send(c, Keys.Up);
+				c.Key(Keys.Up);
+				c.Key(Keys.Up);
 				Assert.Equal(-1, grid.GetSelectedIndex());
 			}
 		}
@@ -301,7 +284,7 @@ namespace Weather.Tests
 					c.Menu("menuShare");
 					Assert.Equal(ShareContext.List, host.Shared[2]);
 					Assert.Equal("Wind Advisory", ((WeaWatchItem)host.Shared[3]).Title);
-					Press(c, "Back");
+					c.Press("Back");
 					c.Tap(Grid(c), 10, 50);
 					c.Menu("menuShare2");
 					Assert.IsType<WeaCurrentLocation>(host.Shared[5]);
@@ -318,10 +301,10 @@ namespace Weather.Tests
 		{
 			using (Channel c = Opened("10001"))
 			{
-				Send(c, Keys.Right);
-				Send(c, Keys.Return);
+				c.Key(Keys.Right);
+				c.Key(Keys.Return);
 				RenderedListControl list = c.Get<RenderedListControl>("TwoDayDetailedList");
-				Send(c, Keys.Left);
+				c.Key(Keys.Left);
 				Assert.Same(c.Get<TuxedoCommandBar>("CommandBar"), c.Form.ActiveControl);
 				c.Tap(list, 5, 5);
 				Assert.Same(list, c.Form.ActiveControl);

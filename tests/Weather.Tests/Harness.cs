@@ -5,6 +5,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Windows.Forms;
+using PEXShared.Controls;
 using PEXShared.Data;
 using Weather.Forms;
 using Xunit;
@@ -183,20 +184,38 @@ namespace Weather.Tests
 			Pump();
 		}
 
-		/// <summary>A tap on the control at the point, in its client coordinates.</summary>
-		public void Tap(Control control, int x, int y)
+		public static void Raise(Control c, string method, EventArgs e)
 		{
-			MouseEventArgs e = new MouseEventArgs(MouseButtons.Left, 1, x, y, 0);
-			typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { e });
-			typeof(Control).GetMethod("OnMouseUp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { e });
+			typeof(Control).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, new object[] { e });
+		}
+
+		/// <summary>A tap on the control at the point, in its client coordinates.</summary>
+		public void Tap(Control control, int x, int y, MouseButtons button = MouseButtons.Left)
+		{
+			MouseEventArgs e = new MouseEventArgs(button, 1, x, y, 0);
+			Raise(control, "OnMouseDown", e);
+			Raise(control, "OnMouseUp", e);
 			Pump();
 		}
 
-		public void Key(Keys key)
+		/// <summary>A tap on the command bar's button with the text.</summary>
+		public void Press(string text)
 		{
-			KeyEventArgs e = new KeyEventArgs(key);
-			typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Form, new object[] { e });
-			typeof(Control).GetMethod("OnKeyUp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Form, new object[] { e });
+			TuxedoCommandBar bar = Get<TuxedoCommandBar>("CommandBar");
+			int i = 0;
+			while (bar.GetItem(i).Text != text)
+				i++;
+			Tap(bar, bar.Width * i / bar.Count + 5, 5);
+		}
+
+		/// <summary>A key as the window delivers it: a key the form takes for itself never reaches KeyDown.</summary>
+		public void Key(Keys key, bool up = true)
+		{
+			Message m = Message.Create(Form.Handle, 0x100, (IntPtr)key, IntPtr.Zero);
+			if (!Form.PreProcessMessage(ref m))
+				Raise(Form, "OnKeyDown", new KeyEventArgs(key));
+			if (up)
+				Raise(Form, "OnKeyUp", new KeyEventArgs(key));
 			Pump();
 		}
 

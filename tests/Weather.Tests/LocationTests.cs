@@ -6,7 +6,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using PEXShared.Controls;
 using PEXShared.Data;
-using PEXShared.Server.Supercall;
+using PEXShared.Server;
 using Weather.Handler_Support;
 using Weather.Server;
 using Xunit;
@@ -30,7 +30,7 @@ namespace Weather.Tests
 				else if (step.StartsWith("@"))
 					Editor<ExpressComboBox>().SelectedIndex = Editor<ExpressComboBox>().Items.IndexOf(step.Substring(1));
 				else
-					Raise(form, "OnKeyDown", new KeyEventArgs((Keys)Enum.Parse(typeof(Keys), step)));
+					Channel.Raise(form, "OnKeyDown", new KeyEventArgs((Keys)Enum.Parse(typeof(Keys), step)));
 			}
 			return this;
 		}
@@ -48,17 +48,13 @@ namespace Weather.Tests
 		public bool Refuses(char ch)
 		{
 			KeyPressEventArgs e = new KeyPressEventArgs(ch);
-			Raise(Editor<TextBox>(), "OnKeyPress", e);
+			Channel.Raise(Editor<TextBox>(), "OnKeyPress", e);
 			return e.Handled;
 		}
 
 		public bool Ok() { form.Menu.MenuItems[0].PerformClick(); return true; }
 		public bool Cancel() { form.Menu.MenuItems[1].PerformClick(); return true; }
 
-		public static void Raise(Control c, string method, EventArgs e)
-		{
-			typeof(Control).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, new object[] { e });
-		}
 	}
 
 	public class LocationTests
@@ -74,12 +70,6 @@ namespace Weather.Tests
 			return ((LocationItem)c.Get<LocationListHandler>("locationsListHdlr").GetSelectedItem()).LocationDesc;
 		}
 
-		static void Tap(Control control, int x, int y, MouseButtons button = MouseButtons.Left)
-		{
-			MouseEventArgs e = new MouseEventArgs(button, 1, x, y, 0);
-			LocationForm.Raise(control, "OnMouseDown", e);
-			LocationForm.Raise(control, "OnMouseUp", e);
-		}
 
 		[Fact]
 		public void NewFromTheCommandBarAddsTheZipSelected()
@@ -87,7 +77,7 @@ namespace Weather.Tests
 			using (Channel c = new Channel().Saved(Channel.Zip("10001")).Start())
 			{
 				c.Answer(f => new LocationForm(f).Do("=90210").Ok());
-				Tap(c.Get<TuxedoCommandBar>("CommandBar"), 200, 5);
+				c.Tap(c.Get<TuxedoCommandBar>("CommandBar"), 200, 5);
 				Assert.StartsWith("New Location", c.Dialogs[0]);
 				Assert.Equal(new[] { "10001", "90210" }, Listed(c));
 				Assert.Equal("90210", Selected(c));
@@ -263,30 +253,32 @@ namespace Weather.Tests
 			using (Channel c = new Channel("ServerURL=http://127.0.0.1:1/").Saved(Channel.Zip("10001")).Start())
 			{
 				RenderedListControl list = c.Get<RenderedListControl>("LocationsList"), menu = c.Get<RenderedListControl>("rlMenu");
-				Action hold = () => { Tap(list, 30, 10, MouseButtons.Right); c.Pump(); };
+				Action hold = () => c.Tap(list, 30, 10, MouseButtons.Right);
 				hold();
 				Assert.True(menu.Visible);
 				Assert.Equal(new Point(30, list.Top + 10), menu.Location);
 				c.Key(Keys.Left);
 				Assert.False(menu.Visible);
 				hold();
-				Tap(list, 30, 200);
+				c.Tap(list, 30, 10);
 				Assert.False(menu.Visible);
+				Assert.Empty(c.Dialogs);
 
 				int row = (menu.Height - 2) / 3;
 				c.Answer(f => new LocationForm(f).Cancel());
 				hold();
-				Tap(menu, 5, row / 2);
+				c.Tap(menu, 5, row / 2);
 				Assert.StartsWith("Edit Location", c.Dialogs[0]);
 				c.Answer(DialogResult.No);
 				hold();
-				Tap(menu, 5, row * 2 + row / 2);
+				c.Tap(menu, 5, row * 2 + row / 2);
 				Assert.Contains("Delete the selected location?", c.Dialogs[1]);
 				hold();
-				Tap(menu, 5, row + row / 2);
-				Assert.IsType<SupercallProxyServer>(c.Form.ProxyControl.ProxyServer);
+				ProxyServerBase.LastError = string.Empty;
+				c.Tap(menu, 5, row + row / 2);
 				Assert.False(menu.Visible);
 				c.Until(() => c.Form.ProxyControl == null);
+				Assert.NotEqual(string.Empty, ProxyServerBase.LastError);
 			}
 		}
 

@@ -84,13 +84,6 @@ namespace Weather.Tests
 			c.Pump();
 		}
 
-		void Tap(Control part, Point pt)
-		{
-			MouseEventArgs e = new MouseEventArgs(MouseButtons.Left, 1, pt.X, pt.Y, 0);
-			foreach (string name in new[] { "OnMouseDown", "OnMouseUp" })
-				typeof(Control).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(part, new object[] { e });
-			c.Pump();
-		}
 
 		/// <summary>True when the part draws something in white, as the bars draw their text.</summary>
 		static bool Drawn(Control part)
@@ -184,7 +177,7 @@ namespace Weather.Tests
 			SimpleSelector bar = Part<SimpleSelector>("ForecastSelector");
 			Key(Keys.Right);
 			Assert.False(bar.HasFocus);
-			Tap(bar, new Point(Utility.LoadImage("ExpressResources.Weather.wbar_left.png").Width + 5, bar.Height / 2));
+			c.Tap(bar, Utility.LoadImage("ExpressResources.Weather.wbar_left.png").Width + 5, bar.Height / 2);
 			Assert.True(bar.HasFocus);
 			Assert.Equal(ForecastControl.DisplayMode.SevenDay, days.Mode);
 			Assert.Equal(0, bar.Index);
@@ -201,9 +194,9 @@ namespace Weather.Tests
 				forecast.Add(e.Current);
 			Key(Keys.Down);
 			Key(Keys.Return);
-			Tap(Part<CurrentForecastControl>("CurrentForecast"), new Point(5, 5));
+			c.Tap(Part<CurrentForecastControl>("CurrentForecast"), 5, 5);
 			SevenDayControl days = Part<SevenDayControl>("SevenDayControl");
-			Tap(days, new Point(days.Width / 7 * 2 + 3, 5));
+			c.Tap(days, days.Width / 7 * 2 + 3, 5);
 			Key(Keys.Return);
 			Key(Keys.Right);
 			Key(Keys.Return);

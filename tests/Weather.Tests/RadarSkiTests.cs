@@ -71,7 +71,7 @@ namespace Weather.Tests
 				c.Until(() => c.Form.ViewType == MainForm.ViewTypes.LocationForecast);
 				Bitmap shown = null;
 				c.Answer(delegate(Form f) { shown = (Bitmap)((ImageViewerForm)f).Image; f.Menu.MenuItems[0].PerformClick(); return true; });
-				UpdateTests.Press(c, "Radar");
+				c.Press("Radar");
 				c.Until(() => shown != null);
 				Assert.Equal(new Size(300, 300), shown.Size);
 				Assert.Equal(Color.Red.ToArgb(), shown.GetPixel(150, 150).ToArgb());
@@ -165,7 +165,7 @@ namespace Weather.Tests
 				c.Until(() => item.CacheAvailable);
 				c.Key(Keys.Return);
 				c.Server.Atlas.Resorts.Find(r => r.Code == "VT02").Comments = "All seven peaks open.";
-				UpdateTests.Press(c, "Update");
+				c.Press("Update");
 				c.Until(() => Report(item).Comments == "All seven peaks open.");
 				Assert.Equal(MainForm.ViewTypes.SkiReportDetail, c.Form.ViewType);
 				Assert.Same(Report(item), Shown(c));

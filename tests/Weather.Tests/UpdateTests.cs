@@ -27,15 +27,6 @@ namespace Weather.Tests
 		}
 
 		/// <summary>Chooses the command bar's item as the keys do.</summary>
-		internal static void Press(Channel c, string text)
-		{
-			TuxedoCommandBar bar = c.Get<TuxedoCommandBar>("CommandBar");
-			bar.SetSelectedIndexToStart();
-			while (bar.GetItem(bar.SelectedIndex).Text != text)
-				bar.MoveRight(false);
-			bar.Action();
-			c.Pump();
-		}
 
 		[Fact]
 		public void UpdateOnTheListFetchesEveryLocationAndTheRowsShowTheirTimestamps()
@@ -46,7 +37,7 @@ namespace Weather.Tests
 				c.Menu("menuUpdate");
 				c.Until(() => items.TrueForAll(i => i.CacheAvailable));
 				items.ForEach(i => i.ClearCache(0xff));
-				Press(c, "Update");
+				c.Press("Update");
 				c.Until(() => items.TrueForAll(i => i.CacheAvailable));
 				Assert.All(items, i => Assert.Matches(@"^\d+/\d+ \d+:\d\d [AP]M$", i.Timestamp));
 				Assert.True(c.Get<RenderedListControl>("LocationsList").Visible);
@@ -62,7 +53,7 @@ namespace Weather.Tests
 				c.Answer(DialogResult.Yes);
 				c.Key(Keys.Return);
 				c.Until(() => c.Form.ViewType == MainForm.ViewTypes.LocationForecast);
-				Press(c, "Back");
+				c.Press("Back");
 				items[0].Timestamp = "before";
 				c.Key(Keys.Down);
 				c.Menu("menuUpdateLocation");
@@ -82,7 +73,7 @@ namespace Weather.Tests
 				c.Key(Keys.Return);
 				c.Until(() => c.Form.ViewType == MainForm.ViewTypes.LocationForecast);
 				items[1].Timestamp = "before";
-				Press(c, "Update");
+				c.Press("Update");
 				c.Until(() => items[1].Timestamp != "before");
 				items[1].Timestamp = "before";
 				c.Menu("menuItemUpdate");

@@ -10,18 +10,17 @@ using PEXShared.Miscellaneous;
 
 namespace PEXShared.Controls
 {
-	public class RenderedListControl : UserControl, ISupportTabbing
+	public class RenderedListControl : TabbingControl
 	{
 		BaseListHandler handler;
 		VScrollBar scrollBar = new VScrollBar();
 		Timer holdTimer = new Timer();
 		Point holdPoint;
-		bool hasFocus, held, ensureVisible;
+		bool held, ensureVisible;
 
 		public event ListItemSelected ListItemSelected;
 		public event ListItemTapNHold ListItemTapNHold;
 		public event CustomFormClickedNC CustomFormClickedNC;
-		public event CustomFormChangeFocus CustomFormChangeFocus;
 
 		public bool SupportTapNHold;
 		/// <summary>A popup menu: its selection follows the pointer.</summary>
@@ -69,7 +68,6 @@ namespace PEXShared.Controls
 			}
 		}
 
-		public bool HasFocus { get { return hasFocus; } }
 
 		/// <summary>Back to the top; the selected row is brought into view at the next paint.</summary>
 		public void Reset()
@@ -164,19 +162,34 @@ namespace PEXShared.Controls
 			return -1;
 		}
 
+		/// <summary>Whether a popup menu list is open beside this list.</summary>
+		bool MenuOpen()
+		{
+			if (Parent != null)
+				foreach (Control c in Parent.Controls)
+				{
+					RenderedListControl list = c as RenderedListControl;
+					if (list != null && list != this && list.MenuControl && list.Visible)
+						return true;
+				}
+			return false;
+		}
+
 		protected override void OnMouseDown(MouseEventArgs e)
 		{
+			bool menuOpen = MenuOpen();
 			base.OnMouseDown(e);
 			if (CustomFormClickedNC != null)
 				CustomFormClickedNC(this);
-			if (!hasFocus && CustomFormChangeFocus != null)
-				CustomFormChangeFocus(this, new CustomFormChangeFocusArgs(this));
+			// A tap that closes an open popup menu does nothing else.
+			held = menuOpen;
+			if (menuOpen)
+				return;
 			int row = HitTest(e.Location);
 			if (row < 0)
 				return;
 			handler.SetSelectedIndex(row);
 			Invalidate();
-			held = false;
 			holdPoint = e.Location;
 			if (SupportTapNHold && e.Button == MouseButtons.Right)
 				RaiseTapNHold();
@@ -244,12 +257,10 @@ namespace PEXShared.Controls
 			return true;
 		}
 
-		public bool MoveUp() { return Step(-1); }
-		public bool MoveDown() { return Step(1); }
-		public bool MoveLeft(bool bRocker) { return false; }
-		public bool MoveRight(bool bRocker) { return false; }
+		public override bool MoveUp() { return Step(-1); }
+		public override bool MoveDown() { return Step(1); }
 
-		public bool Action()
+		public override bool Action()
 		{
 			if (handler == null || handler.GetNumItems() == 0)
 				return false;
@@ -257,25 +268,6 @@ namespace PEXShared.Controls
 			return true;
 		}
 
-		public bool SetFocus()
-		{
-			hasFocus = true;
-			Invalidate();
-			return true;
-		}
-
-		public bool LoseFocus()
-		{
-			hasFocus = false;
-			Invalidate();
-			return true;
-		}
-
-		/// <summary>The list takes no keys besides the moves and Return.</summary>
-		public bool HandleKey(KeyEventArgs e)
-		{
-			return false;
-		}
 		#endregion
 	}
 }

@@ -7,15 +7,13 @@ using PEXShared.Interfaces;
 
 namespace PEXShared.Controls
 {
-	public class SimpleSelector : UserControl, ISupportTabbing, IExposeSimpleSelector
+	public class SimpleSelector : TabbingControl, IExposeSimpleSelector
 	{
 		List<object> items = new List<object>();
 		ISupportSimpleSelector handler;
 		int selected, active;
-		bool hasFocus;
 
 		public bool LoopItems;
-		public event CustomFormChangeFocus CustomFormChangeFocus;
 		public event SelectorItemChanged SelectorItemChanged;
 		public event SelectorItemSelected SelectorItemSelected;
 
@@ -60,7 +58,6 @@ namespace PEXShared.Controls
 		public int SelectedIndex { get { return selected; } }
 		public int Index { get { return active; } }
 		public int ItemCount { get { return items.Count; } }
-		public bool HasFocus { get { return hasFocus; } }
 
 		protected override void OnPaint(PaintEventArgs e)
 		{
@@ -72,8 +69,6 @@ namespace PEXShared.Controls
 		protected override void OnMouseDown(MouseEventArgs e)
 		{
 			base.OnMouseDown(e);
-			if (!hasFocus && CustomFormChangeFocus != null)
-				CustomFormChangeFocus(this, new CustomFormChangeFocusArgs(this));
 			if (handler != null)
 				handler.OnMouseDn(e);
 		}
@@ -118,12 +113,10 @@ namespace PEXShared.Controls
 		}
 
 		#region ISupportTabbing
-		public bool MoveUp() { return false; }
-		public bool MoveDown() { return false; }
-		public bool MoveLeft(bool bRocker) { return Step(-1); }
-		public bool MoveRight(bool bRocker) { return Step(1); }
+		public override bool MoveLeft(bool bRocker) { return Step(-1); }
+		public override bool MoveRight(bool bRocker) { return Step(1); }
 
-		public bool Action()
+		public override bool Action()
 		{
 			if (selected < 0 || selected >= items.Count)
 				return false;
@@ -134,21 +127,6 @@ namespace PEXShared.Controls
 			return true;
 		}
 
-		public bool SetFocus()
-		{
-			hasFocus = true;
-			Invalidate();
-			return true;
-		}
-
-		public bool LoseFocus()
-		{
-			hasFocus = false;
-			Invalidate();
-			return true;
-		}
-
-		public bool HandleKey(KeyEventArgs e) { return false; }
 		#endregion
 	}
 }

@@ -20,14 +20,12 @@ namespace PEXShared.Controls
 		public int ID { get { return id; } }
 	}
 
-	public class TuxedoCommandBar : UserControl, ISupportTabbing
+	public class TuxedoCommandBar : TabbingControl
 	{
 		List<TuxedoCommandBarItem> items = new List<TuxedoCommandBarItem>();
 		int selected;
-		bool hasFocus;
 
 		public event CommandBarItemClicked CommandBarItemClicked;
-		public event CustomFormChangeFocus CustomFormChangeFocus;
 
 		public TuxedoCommandBar()
 		{
@@ -38,7 +36,6 @@ namespace PEXShared.Controls
 
 		public int Count { get { return items.Count; } }
 		public int SelectedIndex { get { return selected; } }
-		public bool HasFocus { get { return hasFocus; } }
 		public TuxedoCommandBarItem GetItem(int index) { return items[index]; }
 
 		public void AddItem(TuxedoCommandBarItem item)
@@ -92,8 +89,6 @@ namespace PEXShared.Controls
 		protected override void OnMouseDown(MouseEventArgs e)
 		{
 			base.OnMouseDown(e);
-			if (!hasFocus && CustomFormChangeFocus != null)
-				CustomFormChangeFocus(this, new CustomFormChangeFocusArgs(this));
 			for (int i = 0; i < items.Count; i++)
 				if (ItemRect(i).Contains(e.Location))
 				{
@@ -120,12 +115,10 @@ namespace PEXShared.Controls
 			return true;
 		}
 
-		public bool MoveUp() { return false; }
-		public bool MoveDown() { return false; }
-		public bool MoveLeft(bool bRocker) { return Step(-1); }
-		public bool MoveRight(bool bRocker) { return Step(1); }
+		public override bool MoveLeft(bool bRocker) { return Step(-1); }
+		public override bool MoveRight(bool bRocker) { return Step(1); }
 
-		public bool Action()
+		public override bool Action()
 		{
 			if (selected < 0 || selected >= items.Count)
 				return false;
@@ -134,21 +127,6 @@ namespace PEXShared.Controls
 			return true;
 		}
 
-		public bool SetFocus()
-		{
-			hasFocus = true;
-			Invalidate();
-			return true;
-		}
-
-		public bool LoseFocus()
-		{
-			hasFocus = false;
-			Invalidate();
-			return true;
-		}
-
-		public bool HandleKey(KeyEventArgs e) { return false; }
 		#endregion
 	}
 }

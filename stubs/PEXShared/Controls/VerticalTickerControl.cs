@@ -10,17 +10,15 @@ using PEXShared.Miscellaneous;
 
 namespace PEXShared.Controls
 {
-	public class VerticalTickerControl : UserControl, ISupportTabbing
+	public class VerticalTickerControl : TabbingControl
 	{
 		public const int TickerHeight = 20;
 		List<ISupportGetTickerText> messages = new List<ISupportGetTickerText>();
 		Timer timer = new Timer();
 		int shown;
-		bool hasFocus;
 
 		public event EventTickerClicked EventTickerClicked;
 		public event EventTickerChanged EventTickerChanged;
-		public event CustomFormChangeFocus CustomFormChangeFocus;
 
 		public VerticalTickerControl()
 		{
@@ -93,8 +91,6 @@ namespace PEXShared.Controls
 		protected override void OnMouseDown(MouseEventArgs e)
 		{
 			base.OnMouseDown(e);
-			if (!hasFocus && CustomFormChangeFocus != null)
-				CustomFormChangeFocus(this, new CustomFormChangeFocusArgs(this));
 			Action();
 		}
 
@@ -106,12 +102,8 @@ namespace PEXShared.Controls
 		}
 
 		#region ISupportTabbing
-		public bool MoveUp() { return false; }
-		public bool MoveDown() { return false; }
-		public bool MoveLeft(bool bRocker) { return false; }
-		public bool MoveRight(bool bRocker) { return false; }
 
-		public bool Action()
+		public override bool Action()
 		{
 			if (messages.Count == 0)
 				return false;
@@ -120,21 +112,6 @@ namespace PEXShared.Controls
 			return true;
 		}
 
-		public bool SetFocus()
-		{
-			hasFocus = true;
-			Invalidate();
-			return true;
-		}
-
-		public bool LoseFocus()
-		{
-			hasFocus = false;
-			Invalidate();
-			return true;
-		}
-
-		public bool HandleKey(KeyEventArgs e) { return false; }
 		#endregion
 	}
 }

@@ -144,11 +144,10 @@ namespace PEXShared.Controls.DataEntry
 		}
 	}
 
-	public class RenderedControl : UserControl, ISupportTabbing
+	public class RenderedControl : TabbingControl
 	{
 		List<RenderedItem> items = new List<RenderedItem>();
 		int selected = -1, fieldStart;
-		bool hasFocus;
 		TextBox textBox;
 		ExpressComboBox comboBox;
 		// the field being edited and the control it is edited in; null when none is
@@ -156,7 +155,6 @@ namespace PEXShared.Controls.DataEntry
 		Control editor;
 
 		public event CustomFormButtonClicked CustomFormButtonClicked;
-		public event CustomFormChangeFocus CustomFormChangeFocus;
 		public event CustomFormActivateItem CustomFormActivateItem;
 		public event CustomFormDeactivateItem CustomFormDeactivateItem;
 
@@ -221,8 +219,6 @@ namespace PEXShared.Controls.DataEntry
 		protected override void OnMouseDown(MouseEventArgs e)
 		{
 			base.OnMouseDown(e);
-			if (!hasFocus && CustomFormChangeFocus != null)
-				CustomFormChangeFocus(this, new CustomFormChangeFocusArgs(this));
 			EndEditMode();
 			Arrange();
 			for (int i = 0; i < items.Count; i++)
@@ -327,14 +323,14 @@ namespace PEXShared.Controls.DataEntry
 		}
 
 		#region ISupportTabbing
-		public bool MoveUp() { return Step(-1); }
-		public bool MoveDown() { return Step(1); }
+		public override bool MoveUp() { return Step(-1); }
+		public override bool MoveDown() { return Step(1); }
 		// while a field is edited, Left and Right are the editor's
-		public bool MoveLeft(bool bRocker) { return editor != null; }
-		public bool MoveRight(bool bRocker) { return editor != null; }
+		public override bool MoveLeft(bool bRocker) { return editor != null; }
+		public override bool MoveRight(bool bRocker) { return editor != null; }
 
 		/// <summary>Ends an edit in progress, else checks the selected radio button or edits the selected field.</summary>
-		public bool Action()
+		public override bool Action()
 		{
 			if (editor != null)
 			{
@@ -361,28 +357,19 @@ namespace PEXShared.Controls.DataEntry
 			return true;
 		}
 
-		public bool SetFocus()
+		public override bool SetFocus()
 		{
-			hasFocus = true;
 			if (selected < 0)
 				selected = Next(-1, 1);
-			Invalidate();
-			return true;
+			return base.SetFocus();
 		}
 
-		public bool LoseFocus()
+		public override bool LoseFocus()
 		{
 			EndEditMode();
-			hasFocus = false;
-			Invalidate();
-			return true;
+			return base.LoseFocus();
 		}
 
-		/// <summary>Other keys go to the field being edited.</summary>
-		public bool HandleKey(KeyEventArgs e)
-		{
-			return false;
-		}
 		#endregion
 	}
 }
