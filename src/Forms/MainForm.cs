@@ -576,6 +576,7 @@ namespace Weather.Forms
 					}
 					this.CommandBar.Visible				= ExpressSettings.ShowToolbar;
 					this.ActiveControl					= ForecastControl;
+					ForecastControl.LocationItem		= curItem;
 					ForecastControl.Visible				= true;
 					break;
 

@@ -76,9 +76,11 @@ namespace Weather.Tests
 				c.Press("Update");
 				c.Until(() => items[1].Timestamp != "before");
 				items[1].Timestamp = "before";
+				ExpressSettings.DefaultUnits = "Metric";
 				c.Menu("menuItemUpdate");
 				c.Until(() => items[1].Timestamp != "before");
 				Assert.False(items[0].CacheAvailable);
+				Assert.True(((WeaCurrentLocation)c.Get<Weather.Controls.ForecastControl>("ForecastControl").GetSelectedObject()).UsesMetric);
 				Assert.Equal(MainForm.ViewTypes.LocationForecast, c.Form.ViewType);
 			}
 		}
