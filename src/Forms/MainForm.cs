@@ -258,6 +258,9 @@ namespace Weather.Forms
             ViewTypes viewType = ViewTypes.NONE;
             if (initialLocation != null)
             {
+                // While the units refetch runs, the completion handler opens curItem's view.
+                curItem = initialLocation;
+                processActionOnComplete = ProxyControl != null;
                 LocationsList_ListItemSelected(this, new RenderedListEventArgs(initialLocation, 0));
             }
             else
@@ -1790,7 +1793,7 @@ namespace Weather.Forms
 						menuEditLocation_Click(this, null);
 						break;
 					case 1:
-						menuUpdate_Click(this, null);
+						menuUpdateLocation_Click(this, null);
 						break;
 					case 2:
 						menuDeleteLocation_Click(this, null);

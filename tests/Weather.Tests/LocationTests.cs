@@ -273,12 +273,6 @@ namespace Weather.Tests
 				hold();
 				c.Tap(menu, 5, row * 2 + row / 2);
 				Assert.Contains("Delete the selected location?", c.Dialogs[1]);
-				hold();
-				ProxyServerBase.LastError = string.Empty;
-				c.Tap(menu, 5, row + row / 2);
-				Assert.False(menu.Visible);
-				c.Until(() => c.Form.ProxyControl == null);
-				Assert.NotEqual(string.Empty, ProxyServerBase.LastError);
 			}
 		}
 

@@ -26,8 +26,6 @@ namespace Weather.Tests
 			return e.MoveNext() ? (WeaCurrentLocation)e.Current : null;
 		}
 
-		/// <summary>Chooses the command bar's item as the keys do.</summary>
-
 		[Fact]
 		public void UpdateOnTheListFetchesEveryLocationAndTheRowsShowTheirTimestamps()
 		{
@@ -155,6 +153,37 @@ namespace Weather.Tests
 				c.Menu("menuExpressSettings");
 				c.Until(() => WeatherCache.Instance.DefaultUnits == "English");
 				Assert.False(Current(item).UsesMetric);
+			}
+		}
+
+		[Fact]
+		public void AStartOnALocationAfterTheUnitsChangedOpensItOnceRefetched()
+		{
+			using (Channel c = new Channel("DefaultUnits=English").Served().Saved(Channel.Zip("10001")))
+			{
+				LocationItem item = WeatherCache.Instance.Items[0];
+				c.Setting("DefaultUnits", "Metric");
+				c.Form = new MainForm();
+				c.Form.Properties["InitialLocation"] = item;
+				c.Form.Show();
+				c.Until(() => c.Form.ViewType == MainForm.ViewTypes.LocationForecast);
+				Assert.True(Current(item).UsesMetric);
+			}
+		}
+
+		[Fact]
+		public void TheHeldRowsUpdateLocationFetchesOnlyThatOne()
+		{
+			using (Channel c = new Channel().Served().Saved(Channel.Zip("10001"), Channel.Zip("60601")).Start())
+			{
+				List<LocationItem> items = WeatherCache.Instance.Items;
+				RenderedListControl menu = c.Get<RenderedListControl>("rlMenu");
+				c.Key(Keys.Down);
+				c.Tap(c.Get<RenderedListControl>("LocationsList"), 30, 10, MouseButtons.Right);
+				c.Tap(menu, 5, menu.Height / 2);
+				c.Until(() => c.Form.ProxyControl == null);
+				Assert.True(items[0].CacheAvailable);
+				Assert.False(items[1].CacheAvailable);
 			}
 		}
 
