@@ -82,7 +82,7 @@ namespace Weather.Controls
 
                 System.Collections.IEnumerator e = null;
                 // Marine mode has no current-conditions cell. Otherwise current weather, if
-                // present, is always Items[0], and RenderGridItems relies on that.
+                // present, is always Items[0].
                 if (!DisplayMarineForecast)
                 {
                     e = location.GetEnumerator(LocationItem.CacheTypeEnum.CurrentWeather);
@@ -353,9 +353,9 @@ namespace Weather.Controls
                 else
                 {
 
-                    // Outside marine mode, cell 0 is the current-conditions entry added first by
-                    // the LocationItem setter.
-                    if (i == 0)
+                    // Outside marine mode, the current-conditions entry, when the cache has one,
+                    // is cell 0, added first by the LocationItem setter.
+                    if (Item.rItem is WeaCurrentLocation)
                     {
                         WeaCurrentLocation item = Item.rItem as WeaCurrentLocation;
 
@@ -721,7 +721,7 @@ namespace Weather.Controls
 
         /// <summary>
         /// Selecting the banner raises the event with a null Item and index -1. Indexes outside
-        /// both the cells and the banner raise nothing.
+        /// both the cells and the banner raise nothing, nor does -1 without alerts (no banner).
         /// </summary>
         public bool Action()
         {
@@ -731,7 +731,7 @@ namespace Weather.Controls
                 return true;
             }
             else
-                if (Index == -1)
+                if (Index == -1 && location.AlertsAvailable)
                 {
                     OnForecastItemSelected(new ForecastEventArgs(null,Index));
                     return true;

@@ -34,6 +34,7 @@ namespace Weather.Controls
 
 				// Do we need to recalc our total heights for scrolling purposes?
 				System.Collections.IEnumerator skiEnum = location.GetEnumerator( LocationItem.CacheTypeEnum.SkiReport );
+				weaItem = null;
 				if(skiEnum.MoveNext())
 				{
 					weaItem = (WeaSkiReportItem)skiEnum.Current;
@@ -80,11 +81,11 @@ namespace Weather.Controls
 
 		}
 		/// <summary>
-		/// Returns the scroll height in pixels by counting rows of normal-font height. The location
-		/// header takes 2 rows, each shown field takes 2 (label and value), Hours and SnowComments
-		/// take 3, and Comments takes 8. For example, a report with only new snow and hours is 2 +
-		/// 2 + 3 = 7 rows, which is 98 pixels at a 14-pixel font. Keep these counts in step with
-		/// the blocks in RenderData.
+		/// Returns the scroll height in pixels by counting rows of bold-font height, as RenderData
+		/// draws them. The location header takes 2 rows, each shown field takes 2 (label and value),
+		/// Hours and SnowComments take 3, and Comments takes 9. For example, a report with only new
+		/// snow and hours is 2 + 2 + 3 = 7 rows, which is 98 pixels at a 14-pixel font. Keep these
+		/// counts in step with the blocks in RenderData.
 		/// </summary>
 		protected int CalcTotalHeight()
 		{
@@ -130,10 +131,10 @@ namespace Weather.Controls
 			if( weaItem.SnowComments.Length > 0 )
 				nHeight += 3;
 			if( weaItem.Comments.Length > 0 )
-				nHeight += 8;
+				nHeight += 9;
 
 			// Now we're good!
-			nHeight *= Constants.FontNormalHeight;
+			nHeight *= Constants.FontBoldHeight;
 			return nHeight;
 		}
 		/// <summary>
@@ -440,6 +441,7 @@ namespace Weather.Controls
 				g.DrawString( weaItem.Comments,
 					regfont, Constants.BlackBrush, rcLocation, sf );
 			}
+			sf.Dispose();
 		}
 
 		/// <summary>
@@ -473,7 +475,10 @@ namespace Weather.Controls
 				ptTextLocation.Y, 
 				this.ClientRectangle.Right,
 				this.ClientRectangle.Bottom );
-			RenderData( g, rcText );
+			// Nothing is drawn on the white before a report is set.
+			if( weaItem != null )
+				RenderData( g, rcText );
+			sf.Dispose();
 
 			// That's it!
 			if( memGraphics.CanDoubleBuffer() )

@@ -805,8 +805,8 @@ namespace Weather.Forms
 				processActionOnComplete			= false;
 				// For this error, LastError carries candidate cities one per line. The chosen
 				// entry is split on commas into city, state and country, e.g. "Springfield, IL,
-				// US". An entry with fewer than three parts throws inside the try, and the catch
-				// leaves curItem as it was.
+				// US". An entry with fewer than three parts, or no choice, leaves curItem as it
+				// was.
 				if (ProxyServerBase.LastError.StartsWith("CITY NOT FOUND"))
 				{
 
@@ -819,7 +819,7 @@ namespace Weather.Forms
 					{
 						char[] ceostring		= { ',' };
 						string[] newCity		= mismatchForm.SelectedCity.Split(ceostring);
-						if (curItem != null)
+						if (curItem != null && newCity.Length > 2)
 						{
 							curItem.City			= newCity[0].Trim();
 							curItem.State			= newCity[1].Trim();
@@ -1156,6 +1156,10 @@ namespace Weather.Forms
 
 		private		void		menuEditLocation_Click(object sender, System.EventArgs e)
 		{
+			if (ProxyControl != null) 
+			{
+				return;
+			}
 			curItem						= locationsListHdlr.GetSelectedItem() as LocationItem;
 			if (curItem != null)
 			{

@@ -80,6 +80,7 @@ namespace Weather.Handler_Support
 			// Adjust the height of the current cell so our text will fit
 			//
 			nHeight += boldheight*2;
+			nHeight += Constants.FontNormalHeight;	// the description line, always drawn
 
             // In this mode temperature and humidity share one line, so they add one line of
             // height, not two.
@@ -259,9 +260,8 @@ namespace Weather.Handler_Support
 			foreach (string s in rgLines)
 			{
 				g.DrawString(s, Constants.FontNormal, Constants.BlackBrush, rcText);
-				// Normal-font lines advance by the bold font height, which is larger than the
-				// height they are drawn in.
-				rcText.Y += Constants.FontBoldHeight;
+				// Normal-font lines advance by the normal font height, as CalcItemHeight counts them.
+				rcText.Y += Constants.FontNormalHeight;
 			}
 
 			// Draw the bottom separator line for the cell

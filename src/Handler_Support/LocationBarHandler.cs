@@ -70,18 +70,11 @@ namespace Weather.Handler_Support
 			else
 				g.DrawImage(BarLeft, x, y);
 
-			// do right most component of the control
-			//
-			if (PEXShared.Data.WeatherCache.Instance.Items.Count > 1)
-				g.DrawImage(BarRightArrow, rc.Right - BarRight.Width, y);
-			else
-				g.DrawImage(BarRight, rc.Right - BarRight.Width, y);
-
 			// draw the middle pieces
 			//
 			x += BarLeft.Width;
 			// The middle tiles fill the gap between the end pieces; the last tile may run under
-			// the right piece, which was drawn before it. With a 10-pixel tile and a 35-pixel gap,
+			// the right piece, which is drawn after it. With a 10-pixel tile and a 35-pixel gap,
 			// four tiles are drawn, covering 40 pixels.
 			cx = rc.Right - BarRight.Width;
 			while (x < cx)
@@ -89,6 +82,13 @@ namespace Weather.Handler_Support
 				g.DrawImage(BarMiddle, x, y);
 				x += BarMiddle.Width;
 			}
+
+			// do right most component of the control
+			//
+			if (PEXShared.Data.WeatherCache.Instance.Items.Count > 1)
+				g.DrawImage(BarRightArrow, rc.Right - BarRight.Width, y);
+			else
+				g.DrawImage(BarRight, rc.Right - BarRight.Width, y);
 
 			// draw the text
 			//

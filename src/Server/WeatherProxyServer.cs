@@ -107,8 +107,7 @@ namespace Weather.Server
 					p1 = string.Format("{0},{1}", item.PostalCode, item.Country);
 			}
 
-			// P1 is URL-encoded, but P2, which holds the resort name for ski requests, is passed
-			// as is.
+			// P1 is URL-encoded, as is P2, which holds the resort name for ski requests.
 			return Utility.EncodeURL(p1);
 		}
 
@@ -119,7 +118,7 @@ namespace Weather.Server
 
 			string			p2 = string.Empty;
 			if (request == RequestEnum.SkiLocations)
-				p2 = item.Resort;
+				p2 = Utility.EncodeURL(item.Resort);
 			else if (request == RequestEnum.Radar)
 			{
 				// A resolution of zero sends an empty p2; the default is 300.
@@ -153,8 +152,10 @@ namespace Weather.Server
 				if (dataStream != null)
 				{
 					// Image.FromStream checks the data at once; Mono's Bitmap(Stream) takes a text
-					// reply and fails only when the image is drawn.
-					item.RadarImage = System.Drawing.Image.FromStream(dataStream);
+					// reply and fails only when the image is drawn. The image is copied, since one
+					// read from a stream needs it open and ProcessResponse closes it.
+					using (System.Drawing.Image image = System.Drawing.Image.FromStream(dataStream))
+						item.RadarImage = new System.Drawing.Bitmap(image);
 				}
 			}
 			catch
@@ -197,9 +198,9 @@ namespace Weather.Server
 					//
 					string  field;
 					field = fields[ndx];
-					// The first field must contain lower-case "start" or the response is rejected.
+					// The first field must contain "start", case aside, or the response is rejected.
 					// Indexes past it are not range-checked, so a short reply throws.
-					if (field.IndexOf("start") >= 0) ndx++; else return false;
+					if (field.IndexOf("start", StringComparison.OrdinalIgnoreCase) >= 0) ndx++; else return false;
 						
 					int num_found = 0;
 					field = fields[ndx++]; // request_id

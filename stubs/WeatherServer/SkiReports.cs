@@ -1,7 +1,7 @@
 // Part of the weather server stand-in: the page express30_ski_reports.php with cmd=w_ski, the search
 // for a ski resort by the name in p2. Fields are separated by "~". A name that is a resort's (case
-// aside) gets start~<request id>~vdx~vdx.fill~match~ and the resort's 23 report fields (in the
-// order of Supercall.SkiReport); any other gets start~<request id>~vdx~vdx.fill~mismatch~delim<N>~
+// aside) gets START~<request id>~vdx~vdx.fill~match~ and the resort's 23 report fields (in the
+// order of Supercall.SkiReport); any other gets START~<request id>~vdx~vdx.fill~mismatch~delim<N>~
 // and N candidates, the resorts whose names hold the text, as code~country~name~state~.
 using System;
 using System.Collections.Specialized;
@@ -25,7 +25,7 @@ namespace WeatherServer
 			string units = query["units"], name = (query["p2"] ?? string.Empty).Trim();
 			if (query["cmd"] != "w_ski" || (units != "English" && units != "Metric"))
 				return Reply.Text("BAD REQUEST.", 400);
-			StringBuilder reply = new StringBuilder("start~" + Interlocked.Increment(ref requests) + "~vdx~vdx.fill~");
+			StringBuilder reply = new StringBuilder("START~" + Interlocked.Increment(ref requests) + "~vdx~vdx.fill~");
 			Resort resort = atlas.FindResort(name, string.Empty);
 			if (resort != null)
 			{

@@ -75,6 +75,32 @@ namespace Weather.Tests
 		}
 
 		[Fact]
+		public void WithoutCurrentConditionsTheFirstCellShowsTheFirstDay()
+		{
+			LocationItem item = Channel.Zip("10001");
+			WeaForecastItem day = new WeaForecastItem();
+			day.DayOfWeekAbbr = "Mon";
+			day.HighTemp = "70";
+			day.Description = "Sunny";
+			item.AddItem(day, LocationItem.CacheTypeEnum.Forecast);
+			using (Channel c = new Channel().Saved(item).Start())
+			{
+				c.Key(Keys.Return);
+				ForecastControl grid = Grid(c);
+				int dark = 0;
+				using (Bitmap shot = new Bitmap(grid.Width, grid.Height))
+				{
+					grid.DrawToBitmap(shot, new Rectangle(Point.Empty, shot.Size));
+					for (int x = 2; x < grid.Width / 2 - 2; x++)
+						for (int y = 2; y < grid.Height / 4 - 2; y++)
+							if (shot.GetPixel(x, y).GetBrightness() < 0.3)
+								dark++;
+				}
+				Assert.True(dark > 50, "the first cell shows the day's text");
+			}
+		}
+
+		[Fact]
 		public void TheHostsInitialLocationOpensStraightIntoItAndBackLeavesTheChannel()
 		{
 			using (Channel c = new Channel().Served().Saved(Channel.Zip("60601")))

@@ -230,6 +230,30 @@ namespace Weather.Tests
 		}
 
 		[Fact]
+		public void EditWaitsForTheUpdateInProgress()
+		{
+			LocationItem ski = new LocationItem();
+			ski.LocType = LocationItem.LocationTypeEnum.Ski;
+			ski.Resort = "Killington Resort";
+			using (Channel c = new Channel().Served().Saved(ski).Start())
+			{
+				System.Threading.ManualResetEvent release = new System.Threading.ManualResetEvent(false);
+				Func<System.Collections.Specialized.NameValueCollection, WeatherServer.Reply> supercall = c.Server.Pages["express30_supercall.php"];
+				c.Server.Pages["express30_supercall.php"] = q => { release.WaitOne(); return supercall(q); };
+				c.Menu("menuUpdate");
+				c.Answer(f => new LocationForm(f).Ok());
+				c.Menu("menuEditLocation");
+				Assert.Empty(c.Dialogs);
+				release.Set();
+				c.Until(() => c.Form.ProxyControl == null);
+				c.Menu("menuEditLocation");
+				c.Until(() => c.Form.ProxyControl == null);
+				Assert.Single(c.Dialogs);
+				Assert.Empty(c.Form.Controls.OfType<ProxyServerProgressControl>());
+			}
+		}
+
+		[Fact]
 		public void DeleteAsksThenRemovesTheSelectedLocationOnYesOnly()
 		{
 			using (Channel c = new Channel().Saved(Channel.Zip("10001"), Channel.Zip("60601"), Channel.Zip("90210")).Start())

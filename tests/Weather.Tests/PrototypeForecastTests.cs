@@ -132,6 +132,12 @@ namespace Weather.Tests
 
 			fc.LocationItem = WeatherCache.Instance.Items[1];
 			Assert.Equal(new[] { "7-Day", "48-Hour" }, Labels());
+
+			bool resized = false;
+			fc.Resize += delegate { resized = true; };
+			host.Width += 40;
+			c.Pump();
+			Assert.True(resized);
 		}
 
 		[Fact]
@@ -200,8 +206,45 @@ namespace Weather.Tests
 			Key(Keys.Return);
 			Key(Keys.Right);
 			Key(Keys.Return);
+			// the 48-hour strip draws no cell for item 0: Right from the bar and Left stop at item 1
+			Key(Keys.Up);
+			Key(Keys.Right);
+			Key(Keys.Return);
+			Key(Keys.Right);
+			Key(Keys.Return);
+			Key(Keys.Left);
+			Key(Keys.Return);
 			object cur = Field(Part<CurrentForecastControl>("CurrentForecast"), "curItem");
-			Assert.Equal(new[] { cur, cur, forecast[2], forecast[2], forecast[3] }, selected);
+			Assert.Equal(new[] { cur, cur, forecast[2], forecast[2], forecast[3], forecast[1] }, selected);
+		}
+
+		[Fact]
+		public void ALocationWithoutDataShowsNothingOfTheOneBefore()
+		{
+			Host(Place("10001", true), Channel.Zip("60601"));
+			CurrentForecastControl current = Part<CurrentForecastControl>("CurrentForecast");
+			Key(Keys.Right);
+			Assert.Null(Field(current, "curItem"));
+			Key(Keys.Down);
+			Key(Keys.Down);
+			Key(Keys.Down);
+			Key(Keys.Return);
+			Assert.Empty(selected);
+
+			Key(Keys.Up);
+			Key(Keys.Up);
+			Key(Keys.Up);
+			Key(Keys.Left);
+			Key(Keys.Down);
+			Key(Keys.Down);
+			Key(Keys.Right);
+			Key(Keys.Right);
+			Key(Keys.Return);
+			Assert.IsType<WeaMarineForecastItem>(Field(current, "curItem"));
+			Key(Keys.Up);
+			Key(Keys.Up);
+			Key(Keys.Right);
+			Assert.Null(Field(current, "curItem"));
 		}
 
 		[Fact]
@@ -214,10 +257,18 @@ namespace Weather.Tests
 			WeaSkiReportItem report = new WeaSkiReportItem();
 			report.Name = "Vail";
 			ski.AddItem(report, LocationItem.CacheTypeEnum.SkiReport);
-			Host(ski);
-			Assert.True(Part<Weather.Controls.SkiReportControl>("SkiReportControl").Visible);
+			LocationItem unfetched = new LocationItem();
+			unfetched.LocType = LocationItem.LocationTypeEnum.Ski;
+			unfetched.Resort = "Aspen";
+			Host(ski, unfetched);
+			Weather.Controls.SkiReportControl view = Part<Weather.Controls.SkiReportControl>("SkiReportControl");
+			Assert.True(view.Visible);
 			Assert.False(Part<CurrentForecastControl>("CurrentForecast").Visible || Part<SevenDayControl>("SevenDayControl").Visible);
-			Assert.Same(report, Field(Part<Weather.Controls.SkiReportControl>("SkiReportControl"), "weaItem"));
+			Assert.Same(report, Field(view, "weaItem"));
+
+			Key(Keys.Right);
+			Assert.Null(Field(view, "weaItem"));
+			view.DrawToBitmap(new Bitmap(view.Width, view.Height), view.ClientRectangle);
 		}
 	}
 }

@@ -173,6 +173,29 @@ namespace Weather.Tests
 		}
 
 		[Fact]
+		public void TheSkiReportViewScrollsToTheEndOfItsComments()
+		{
+			LocationItem item = Ski("Vail", "CO");
+			WeaSkiReportItem report = new WeaSkiReportItem();
+			report.Comments = string.Join(" ", Enumerable.Repeat("Fresh powder on every trail.", 40));
+			item.AddItem(report, LocationItem.CacheTypeEnum.SkiReport);
+			using (new Channel())
+			using (SkiReportControl view = new SkiReportControl())
+			using (Bitmap shot = new Bitmap(240, 600))
+			{
+				view.Size = shot.Size;
+				view.LocationItem = item;
+				view.DrawToBitmap(shot, new Rectangle(Point.Empty, shot.Size));
+				int bottom = 0;
+				for (int y = 0; y < shot.Height; y++)
+					for (int x = 0; x < shot.Width; x++)
+						if (shot.GetPixel(x, y).GetBrightness() < 0.3)
+							bottom = y;
+				Assert.True(bottom < view.Controls[0].Height, "the scroll extent reaches the last line drawn");
+			}
+		}
+
+		[Fact]
 		public void RequestsNameThePlaceOrResortAsTheServerReadsThem()
 		{
 			using (new Channel())
@@ -186,7 +209,7 @@ namespace Weather.Tests
 				Request abroad = new Request(WeatherProxyServer.RequestEnum.Radar, UpdateTests.City("Paris", "", "FR"));
 				abroad.Resolution = 0;
 				Assert.EndsWith("&p1=Paris%2CFR&p2=&p3=&p4=", abroad.Url);
-				Assert.Equal("http://127.0.0.1:8780/express30_ski_reports.php?cmd=w_ski&units=English&lang=en&p1=reports&p2=Mountain Creek&p3=&p4=exactoff,surfaceabbr",
+				Assert.Equal("http://127.0.0.1:8780/express30_ski_reports.php?cmd=w_ski&units=English&lang=en&p1=reports&p2=Mountain%20Creek&p3=&p4=exactoff,surfaceabbr",
 					new Request(WeatherProxyServer.RequestEnum.SkiLocations, Ski("Mountain Creek", "NJ")).Url);
 			}
 		}
@@ -198,7 +221,7 @@ namespace Weather.Tests
 			{
 				LocationItem item = Ski("f1 in lower case");
 				string[] fields = Enumerable.Range(0, 23).Select(i => "f" + i).ToArray();
-				Assert.True(new Request(WeatherProxyServer.RequestEnum.SkiLocations, item).Read(Encoding.UTF8.GetBytes("start~7~vdx~vdx.fill~match~" + string.Join("~", fields))));
+				Assert.True(new Request(WeatherProxyServer.RequestEnum.SkiLocations, item).Read(Encoding.UTF8.GetBytes("START~7~vdx~vdx.fill~match~" + string.Join("~", fields))));
 				WeaSkiReportItem report = Report(item);
 				Assert.Equal(new[] { "f1", "f2", "f0", "f3", "f18", "f22" }, new[] { item.Resort, item.State, report.ResortCode, report.NewSnowMinimum, report.Hours, report.Comments });
 

@@ -85,11 +85,11 @@ namespace Weather.Prototype.Controls
 
         /// <summary>
         /// Marine mode skips cache entries that are not WeaMarineForecastItem and leaves curItem
-        /// null if none match; other modes take the first entry without checking MoveNext, so an
-        /// empty cache can throw or yield nothing.
+        /// null if none match; other modes take the first entry, and null from an empty cache.
         /// </summary>
         private void Initialize()
         {
+            curItem = null;
             if (Mode == ForecastControl.DisplayMode.Marine)
             {
                 IEnumerator e = _Location.GetEnumerator(LocationItem.CacheTypeEnum.Marine);
@@ -103,8 +103,8 @@ namespace Weather.Prototype.Controls
             else
             {
                 IEnumerator e = _Location.GetEnumerator(LocationItem.CacheTypeEnum.Current);
-                e.MoveNext();
-                curItem = e.Current;
+                if (e.MoveNext())
+                    curItem = e.Current;
             }
         }
 
@@ -382,6 +382,11 @@ namespace Weather.Prototype.Controls
 
         protected override void Dispose(bool disposing)
         {
+            if (memGraphics != null)
+            {
+                memGraphics.Dispose();
+                memGraphics = null;
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();

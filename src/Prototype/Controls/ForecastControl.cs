@@ -315,6 +315,7 @@ namespace Weather.Prototype.Controls
 
         protected override void OnResize(EventArgs e)
         {
+            base.OnResize(e);
             if (MainForm.Instance == null)
             {
                 return;
@@ -541,7 +542,7 @@ namespace Weather.Prototype.Controls
                 }
                 else if (ActiveControl == ForecastSelector)
                 {
-                    sevenDayControl.SelectIndex(0);
+                    sevenDayControl.SelectIndex(Mode == DisplayMode.SevenDay ? 0 : 1);
                     ActiveControl = sevenDayControl;
                     ret = true;
                 }

@@ -525,11 +525,12 @@ namespace Weather.Prototype.Controls
         }
 
         /// <summary>
-        /// Returns false, without repainting, once the selection is at item 0.
+        /// Returns false, without repainting, once the selection is at the first drawn item: 0 in
+        /// seven-day mode, 1 in the others.
         /// </summary>
         public bool MoveLeft(bool bRocker)
         {
-            if (Index > 0)
+            if (Index > ((Mode == ForecastControl.DisplayMode.SevenDay) ? 0 : 1))
             {
                 Index--;
                 this.Invalidate();
@@ -559,13 +560,13 @@ namespace Weather.Prototype.Controls
         #region ISupportTabbing Members
 
         /// <summary>
-        /// Works only when the direct parent is a ForecastControl; otherwise nothing is raised and
-        /// false is returned. Items[Index] must exist, so an empty list throws here.
+        /// Works only when the direct parent is a ForecastControl and Items[Index] exists;
+        /// otherwise nothing is raised and false is returned.
         /// </summary>
         public bool Action()
         {
             ForecastControl ctrl = this.Parent as ForecastControl;
-            if (ctrl != null)
+            if (ctrl != null && Index < Items.Count)
             {
                 ctrl.OnForecastItemSelected(new Weather.Controls.ForecastEventArgs(Items[Index].Item, -1));
                 return true;
