@@ -324,9 +324,9 @@ namespace Weather.Controls
                 string desc      = string.Empty;
                 string strImg    = string.Empty;
 
-                Font fontA = Constants.FontBold;
-                Font fontB = Constants.FontNormal;
-                Font fontD = Constants.FontNormal;
+                Font dayFont = Constants.FontBold;
+                Font tempFont = Constants.FontNormal;
+                Font descFont = Constants.FontNormal;
 
                 // Shading is drawn first so the icon and text appear on top of it.
                 if (Index == i)
@@ -347,7 +347,7 @@ namespace Weather.Controls
                         temp = item.DaySegment;
                         desc = item.WindDescription;
                         strImg = string.Format("ExpressResources.Weather.lg_marine_{0}.png", item.WaveImage);
-                        fontB = Constants.FontBold;
+                        tempFont = Constants.FontBold;
                     }
                 }
                 else
@@ -392,7 +392,7 @@ namespace Weather.Controls
                 }
 
                 Rectangle rcLine1   = rcItem;
-                Rectangle rcLine2   = rcItem;
+                Rectangle rcImage   = rcItem;
                 Rectangle rcPrevBottom = Rectangle.Empty; // Used to check and make sure we don't overlap lines
 
 
@@ -426,20 +426,20 @@ namespace Weather.Controls
 
                         if (Mode == DisplayMode.Mode_4x2)
                         {
-                            rcLine2.X = rcItem.X + (rcItem.Width  / 2) - (imageWidth  / 2);
-                            rcLine2.Y += (rcItem.Height / 2) - (imageHeight / 2);
+                            rcImage.X = rcItem.X + (rcItem.Width  / 2) - (imageWidth  / 2);
+                            rcImage.Y += (rcItem.Height / 2) - (imageHeight / 2);
                         }
                         else
                         {
-                            rcLine2.X += Configuration.ScaleX(4);
+                            rcImage.X += Configuration.ScaleX(4);
                             
-                            rcLine2.Y += Configuration.ScaleY(4);
+                            rcImage.Y += Configuration.ScaleY(4);
                         }
                         
 
-                        g.DrawImage(img, rcLine2.X, rcLine2.Y);
+                        g.DrawImage(img, rcImage.X, rcImage.Y);
                         
-                        rcLine2.Height = img.Height;
+                        rcImage.Height = img.Height;
                     }
 
                 }
@@ -466,7 +466,7 @@ namespace Weather.Controls
                     // over the text above it.
                     rcPrevBottom = rcLine1;
 
-                    g.DrawString(dayOfWeek, fontA, Constants.BlackBrush, rcLine1, format);
+                    g.DrawString(dayOfWeek, dayFont, Constants.BlackBrush, rcLine1, format);
                     rcLine1.Y += Constants.FontBoldHeight + Configuration.ScaleY(2);
                 }
 
@@ -483,7 +483,7 @@ namespace Weather.Controls
 
                     rcPrevBottom = rcLine1;
 
-                    g.DrawString(temp, fontB, Constants.BlackBrush, rcLine1, format);
+                    g.DrawString(temp, tempFont, Constants.BlackBrush, rcLine1, format);
                 }
 
                 // Descriptions appear only in the portrait layout.
@@ -496,9 +496,9 @@ namespace Weather.Controls
                     if (rcLine1.Y >= rcPrevBottom.Bottom)
                     {
                         // Only the first line of the segmented description is kept.
-                        desc = Utility.SegmentStringAcrossLines(g, fontD, desc, rcLine1.Width)[0];
+                        desc = Utility.SegmentStringAcrossLines(g, descFont, desc, rcLine1.Width)[0];
 
-                        SizeF szText = g.MeasureString(desc, fontD);
+                        SizeF szText = g.MeasureString(desc, descFont);
                         // Text that still fills the width is left-aligned with a 4-pixel inset and
                         // trimmed with an ellipsis. The alignment stays Near for the cells that
                         // follow, until it is reset at the start of the next item.
@@ -507,14 +507,14 @@ namespace Weather.Controls
                             rcLine1.X += Configuration.ScaleX(4);
                             rcLine1.Width -= Configuration.ScaleX(4);
 
-                            desc = AdjustDescText(g, fontD, desc, rcLine1.Width - 1);
+                            desc = AdjustDescText(g, descFont, desc, rcLine1.Width - 1);
 
                             format.Alignment = StringAlignment.Near;
                         }
 
                         rcPrevBottom = rcLine1;
 
-                        g.DrawString(desc, fontD, Constants.BlackBrush, rcLine1, format);
+                        g.DrawString(desc, descFont, Constants.BlackBrush, rcLine1, format);
                     }
                 }
 
@@ -578,9 +578,9 @@ namespace Weather.Controls
         {
             int iIndex = -1;
             int iCount = 0;
-            foreach (ForecastGridItem i in Items)
+            foreach (ForecastGridItem gridItem in Items)
             {
-                if (i.rcItem.Contains(pt))
+                if (gridItem.rcItem.Contains(pt))
                 {
                     iIndex = iCount;
                     break;

@@ -462,9 +462,6 @@ namespace Weather.Controls
 			if( memGraphics.CanDoubleBuffer() )
 				g = memGraphics.g;
 
-			StringFormat sf = new StringFormat();
-			sf.Alignment = StringAlignment.Near;
-
 			// Erase background!
 			g.FillRectangle( Constants.WhiteBrush, 0, 0, this.ClientRectangle.Width, this.ClientRectangle.Height );
 
@@ -478,7 +475,6 @@ namespace Weather.Controls
 			// Nothing is drawn on the white before a report is set.
 			if( weaItem != null )
 				RenderData( g, rcText );
-			sf.Dispose();
 
 			// That's it!
 			if( memGraphics.CanDoubleBuffer() )

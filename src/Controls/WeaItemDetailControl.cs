@@ -48,39 +48,39 @@ namespace Weather.Controls
                     string fileName = string.Format("ExpressResources.Weather.lg_marine_{0}.png", item.WaveImage);
                     Image = Utility.LoadImage(fileName);
 
-                    int fntBold = 0;
-                    int fntNormal = 0;
+                    int boldHeight = 0;
+                    int normalHeight = 0;
 
-                    List<string> seaItemsPart1 = null;
+                    List<string> seaLines = null;
                     // A throwaway control supplies a Graphics for measuring text before this
                     // control has painted.
                     using (Control ctl = new Control())
                     {
                         Graphics g = ctl.CreateGraphics();
-                        fntBold = Constants.FontBoldHeight;
-                        fntNormal = Constants.FontNormalHeight;
+                        boldHeight = Constants.FontBoldHeight;
+                        normalHeight = Constants.FontNormalHeight;
                         // The wrap width leaves room for the icon and the margins used in
                         // RenderData, so wrapped lines fit beside the image.
                         int segWidth = ClientRectangle.Width - Configuration.ScaleX(14);
                         if(Image != null)
                              segWidth -= Image.Width;
-                        seaItemsPart1 = Utility.SegmentStringAcrossLines(g, regfont, string.Format(Strings.SeaFormat, item.SeaState, item.WaveDescription), segWidth);
+                        seaLines = Utility.SegmentStringAcrossLines(g, regfont, string.Format(Strings.SeaFormat, item.SeaState, item.WaveDescription), segWidth);
                         g.Dispose();
                     }
 
                     // The empty first line adds one normal-height line of top padding above the
                     // bold heading.
-                    AddLineItem(string.Empty, 1, fntNormal);
-                    AddLineItem(string.Format("{0} {1}", item.DayOfWeek, item.DaySegment), 0, fntBold);
-                    AddLineItem(string.Format("{0}", item.WindDescription), 1, fntNormal);
-                    AddLineItem(string.Format(Strings.WindFormat, item.WindSpeed, item.UsesMetric ? "kph" : "mph", item.WindDirection), 1, fntNormal);
-                    foreach (string line in seaItemsPart1)
-                        AddLineItem(line, 1, fntNormal);
-                    AddLineItem(string.Format(Strings.SurfFormat, item.SurfDescription), 1, fntNormal);
-                    AddLineItem(string.Format(Strings.WaveHeightFormat, item.WaveHeight, item.UsesMetric ? SharedStrings.Meters : SharedStrings.Feet), 1, fntNormal);
-                    AddLineItem(string.Format(Strings.MeanWaveFormat, item.MeanWaveDirection, item.MeanWavePeriod), 1, fntNormal);
-                    AddLineItem(string.Format(Strings.WindWaveFormat, item.WindWaveDirection, item.WindWavePeriod), 1, fntNormal);
-                    AddLineItem(string.Format(Strings.PeakWaveFormat, item.PeakWaveDirection, item.PeakWavePeriod), 1, fntNormal);
+                    AddLineItem(string.Empty, 1, normalHeight);
+                    AddLineItem(string.Format("{0} {1}", item.DayOfWeek, item.DaySegment), 0, boldHeight);
+                    AddLineItem(string.Format("{0}", item.WindDescription), 1, normalHeight);
+                    AddLineItem(string.Format(Strings.WindFormat, item.WindSpeed, item.UsesMetric ? "kph" : "mph", item.WindDirection), 1, normalHeight);
+                    foreach (string line in seaLines)
+                        AddLineItem(line, 1, normalHeight);
+                    AddLineItem(string.Format(Strings.SurfFormat, item.SurfDescription), 1, normalHeight);
+                    AddLineItem(string.Format(Strings.WaveHeightFormat, item.WaveHeight, item.UsesMetric ? SharedStrings.Meters : SharedStrings.Feet), 1, normalHeight);
+                    AddLineItem(string.Format(Strings.MeanWaveFormat, item.MeanWaveDirection, item.MeanWavePeriod), 1, normalHeight);
+                    AddLineItem(string.Format(Strings.WindWaveFormat, item.WindWaveDirection, item.WindWavePeriod), 1, normalHeight);
+                    AddLineItem(string.Format(Strings.PeakWaveFormat, item.PeakWaveDirection, item.PeakWavePeriod), 1, normalHeight);
                 }
 
                 // This is checked separately from the marine branch, so a value matching both
@@ -96,15 +96,15 @@ namespace Weather.Controls
                     }
 
                     //calculate heights and wrap the description
-                    int fntBold = 0;
-                    int fntNormal = 0;
+                    int boldHeight = 0;
+                    int normalHeight = 0;
 
                     List<string> descItems = null;
                     using (Control ctl = new Control())
                     {
                         Graphics g = ctl.CreateGraphics();
-                        fntBold = Constants.FontBoldHeight;
-                        fntNormal = Constants.FontNormalHeight;
+                        boldHeight = Constants.FontBoldHeight;
+                        normalHeight = Constants.FontNormalHeight;
                         int segWidth = ClientRectangle.Width - Configuration.ScaleX(14);
                         if (Image != null)
                             segWidth -= Image.Width;
@@ -112,20 +112,20 @@ namespace Weather.Controls
                         g.Dispose();
                     }
 
-                    string tempMetric = item.UsesMetric ? "C" : "F";
-                    string windMetric = item.UsesMetric ? "kph" : "mph";
-                    string precipMetric = item.UsesMetric ? "cm" : "\"";
+                    string tempUnit = item.UsesMetric ? "C" : "F";
+                    string windUnit = item.UsesMetric ? "kph" : "mph";
+                    string precipUnit = item.UsesMetric ? "cm" : "\"";
 
                     //top line
-                    AddLineItem(string.Empty, 1, fntNormal);
-                    AddLineItem(string.Format("{0} {1}", item.DayOfWeek, item.Date), 0, fntBold);
+                    AddLineItem(string.Empty, 1, normalHeight);
+                    AddLineItem(string.Format("{0} {1}", item.DayOfWeek, item.Date), 0, boldHeight);
                     foreach (string line in descItems)
                     {
-                        AddLineItem(line, 1, fntNormal);
+                        AddLineItem(line, 1, normalHeight);
                     }
 
                     //blank separator
-                    AddLineItem(" ", 1, fntNormal);
+                    AddLineItem(" ", 1, normalHeight);
                     // In this mode related pairs share one line, joined with a comma; a pair with
                     // neither value present adds no line.
                     if (Configuration.UseMotoQLogic)
@@ -136,22 +136,22 @@ namespace Weather.Controls
                         // "*" marks a value with no data; such a field is left out, never shown as
                         // "*".
                         if (item.HighTemp != "*")
-                            itemString = string.Format(Strings.HighTempFormat, item.HighTemp, tempMetric);
+                            itemString = string.Format(Strings.HighTempFormat, item.HighTemp, tempUnit);
                         if (item.LowTemp != "*")
                         {
                             if(itemString != string.Empty)
                                 itemString += ", ";
-                            itemString += string.Format(Strings.LowTempFormat, item.LowTemp, tempMetric);
+                            itemString += string.Format(Strings.LowTempFormat, item.LowTemp, tempUnit);
                         }
                         if(itemString != string.Empty)
-                            AddLineItem(itemString, 1, fntNormal);
+                            AddLineItem(itemString, 1, normalHeight);
                     }
                     else
                     {
                         if (item.HighTemp != "*")
-                            AddLineItem(string.Format(Strings.HighTempFormat, item.HighTemp, tempMetric), 1, fntNormal);
+                            AddLineItem(string.Format(Strings.HighTempFormat, item.HighTemp, tempUnit), 1, normalHeight);
                         if (item.LowTemp != "*")
-                            AddLineItem(string.Format(Strings.LowTempFormat, item.LowTemp, tempMetric), 1, fntNormal);
+                            AddLineItem(string.Format(Strings.LowTempFormat, item.LowTemp, tempUnit), 1, normalHeight);
                     }
                     if (Configuration.UseMotoQLogic)
                     {
@@ -164,17 +164,17 @@ namespace Weather.Controls
                         {
                             if (itemString != string.Empty)
                                 itemString += ", ";
-                            itemString += string.Format(Strings.ComfortFormat, item.Comfort, tempMetric);
+                            itemString += string.Format(Strings.ComfortFormat, item.Comfort, tempUnit);
                         }
                         if (itemString != string.Empty)
-                            AddLineItem(itemString, 1, fntNormal);
+                            AddLineItem(itemString, 1, normalHeight);
                     }
                     else
                     {
                         if (item.Humidity != "*")
-                            AddLineItem(string.Format(Strings.HumidityFormat, item.Humidity), 1, fntNormal);
+                            AddLineItem(string.Format(Strings.HumidityFormat, item.Humidity), 1, normalHeight);
                         if (item.Comfort != "*")
-                            AddLineItem(string.Format(Strings.ComfortFormat, item.Comfort, tempMetric), 1, fntNormal);
+                            AddLineItem(string.Format(Strings.ComfortFormat, item.Comfort, tempUnit), 1, normalHeight);
                     }
                     if (Configuration.UseMotoQLogic)
                     {
@@ -182,35 +182,35 @@ namespace Weather.Controls
 
                         itemString = string.Empty;
                         if (item.DewPoint != "*")
-                            itemString = string.Format(Strings.DewPointFormat, item.DewPoint, tempMetric);
+                            itemString = string.Format(Strings.DewPointFormat, item.DewPoint, tempUnit);
                         if (item.WindSpeed != "*")
                         {
                             if (itemString != string.Empty)
                                 itemString += ", ";
-                            itemString += string.Format(Strings.WindFormat, item.WindSpeed, windMetric, item.WindDirection);
+                            itemString += string.Format(Strings.WindFormat, item.WindSpeed, windUnit, item.WindDirection);
                         }
                         if (itemString != string.Empty)
-                            AddLineItem(itemString, 1, fntNormal);
+                            AddLineItem(itemString, 1, normalHeight);
                     }
                     else
                     {
                         //next lines
                         if (item.DewPoint != "*")
-                            AddLineItem(string.Format(Strings.DewPointFormat, item.DewPoint, tempMetric), 1, fntNormal);
+                            AddLineItem(string.Format(Strings.DewPointFormat, item.DewPoint, tempUnit), 1, normalHeight);
                         if (item.WindSpeed != "*")
-                            AddLineItem(string.Format(Strings.WindFormat, item.WindSpeed, windMetric, item.WindDirection), 1, fntNormal);
+                            AddLineItem(string.Format(Strings.WindFormat, item.WindSpeed, windUnit, item.WindDirection), 1, normalHeight);
                     }
                     if (item.UV_Index != "*")
-                        AddLineItem(string.Format(Strings.UVIndexFormat, item.UV_Index, item.UV_Description), 1, fntNormal);
+                        AddLineItem(string.Format(Strings.UVIndexFormat, item.UV_Index, item.UV_Description), 1, normalHeight);
 
                     // Precipitation is shown only when a probability exists; rainfall takes
                     // priority over snowfall, and with neither no line is added.
                     if (item.Precip_Probability.Length > 0)
                     {
                         if (item.Rainfall.Length > 0)
-                            AddLineItem(string.Format(Strings.PrecipFormat, item.Rainfall, precipMetric, item.Precip_Probability), 1, fntNormal);
+                            AddLineItem(string.Format(Strings.PrecipFormat, item.Rainfall, precipUnit, item.Precip_Probability), 1, normalHeight);
                         else if (item.Snowfall.Length > 0)
-                            AddLineItem(string.Format(Strings.PrecipFormat, item.Snowfall, precipMetric, item.Precip_Probability), 1, fntNormal);
+                            AddLineItem(string.Format(Strings.PrecipFormat, item.Snowfall, precipUnit, item.Precip_Probability), 1, normalHeight);
                     }
                 }
 
@@ -341,9 +341,6 @@ namespace Weather.Controls
             Graphics g = e.Graphics;
             if (memGraphics.CanDoubleBuffer())
                 g = memGraphics.g;
-
-            StringFormat stringFormat = new StringFormat();
-            stringFormat.Alignment = StringAlignment.Near;
 
             g.FillRectangle(Constants.WhiteBrush, 0, 0, ClientRectangle.Width, ClientRectangle.Height);
 

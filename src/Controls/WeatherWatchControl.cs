@@ -73,9 +73,9 @@ namespace Weather.Controls
                 {
                     while (ie.MoveNext())
                     {
-                        WeaWatchItem wfi = new WeaWatchItem((WeaWatchItem)ie.Current);
-                        if (wfi != null)
-                            Items.Add(wfi);
+                        WeaWatchItem watchItem = new WeaWatchItem((WeaWatchItem)ie.Current);
+                        if (watchItem != null)
+                            Items.Add(watchItem);
                     }
                 }
 
@@ -179,9 +179,6 @@ namespace Weather.Controls
 			Graphics g = e.Graphics;
 			if (memGraphics.CanDoubleBuffer())
 				g = memGraphics.g;
-
-			StringFormat		fmt = new StringFormat();
-			fmt.Alignment = StringAlignment.Near;
 
 			g.FillRectangle(Constants.WhiteBrush, 0, 0, ClientRectangle.Width, ClientRectangle.Height);
 
