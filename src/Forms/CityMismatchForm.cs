@@ -34,8 +34,7 @@ namespace Weather.Forms
 		{
 			set
 			{
-				string[]	items = value;
-				foreach(string item in items)
+				foreach(string item in value)
 				{
 					if (!item.Equals(string.Empty) && !item.Equals("CITY NOT FOUND."))
 						rlCitiesHandler.AddItem(item);

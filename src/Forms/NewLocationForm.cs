@@ -96,7 +96,7 @@ namespace Weather.Forms
 				dlgIsNewLoc = true;
 			}
 
-			InitializeTitleBarCommandBar((TuxedoCommandBar)null, title);
+			InitializeTitleBarCommandBar(null, title);
 		}
 
 		#endregion
@@ -199,8 +199,7 @@ namespace Weather.Forms
 			}
 
 			// initialize the rendered control
-			CustomFormEventArgs args = new CustomFormEventArgs(ctryField, null);
-			OnCustomFormDeactivateItem(null, args);
+			OnCustomFormDeactivateItem(null, new CustomFormEventArgs(ctryField, null));
 			ActiveControl.Action();
 
 			// hide the parent
@@ -639,9 +638,7 @@ namespace Weather.Forms
 		private void OnCustomFormActivateItem(object sender, CustomFormEventArgs e)
 		{
 			// handle all the state controls
-			ExpressComboBox cb = null;
-
-			cb = e.EditableControl as ExpressComboBox;
+			ExpressComboBox cb = e.EditableControl as ExpressComboBox;
 			if (cb != null)
 			{
 				// Each time the combo box opens, the full list is added to it. A state index of -1
@@ -840,9 +837,7 @@ namespace Weather.Forms
 			this.rcForecast = new PEXShared.Controls.DataEntry.RenderedControl();
 			this.rcGeneral = new PEXShared.Controls.DataEntry.RenderedControl();
 
-			#region Suspend I
 			this.SuspendLayout();
-			#endregion
 
 			this.mainMenu1.MenuItems.Add(this.menuOK);
 			this.mainMenu1.MenuItems.Add(this.menuCancel);
@@ -889,9 +884,7 @@ namespace Weather.Forms
 			this.Closing += new System.ComponentModel.CancelEventHandler(this.NewLocationForm_Closing);
 			#endregion
 
-			#region Resume II
 			this.ResumeLayout(false);
-			#endregion
 		}
 
 		#endregion

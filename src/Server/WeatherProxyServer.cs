@@ -232,8 +232,7 @@ namespace Weather.Server
 						// so the user is asked to edit it.
 						if (num_found == 0)
 						{
-							string	sMsg = string.Format("There were no matches for '{0}'.\n\nPlease edit this location and modify the resort name.", item.Resort);
-							MessageBox.Show(sMsg);
+							MessageBox.Show(string.Format("There were no matches for '{0}'.\n\nPlease edit this location and modify the resort name.", item.Resort));
 						}
 					}
 					else if (field == "match")
@@ -269,9 +268,8 @@ namespace Weather.Server
 
 						// Update the timestamp
 						//
-						System.DateTime		dt = System.DateTime.Now;
 						// The timestamp is stored as local DateTime ticks in text.
-						item.Timestamp = dt.Ticks.ToString();
+						item.Timestamp = System.DateTime.Now.Ticks.ToString();
 						// The cache is cleared before the new report is added, so only this report
 						// stays under the location.
 						item.ClearCache(0xff);
