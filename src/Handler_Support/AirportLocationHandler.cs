@@ -167,7 +167,7 @@ namespace Weather.Handler_Support
 			if (weaItem.Image != 0)
 				sImgName = string.Format("ExpressResources.Weather.lg_{0}.png", weaItem.Image);
 			else
-				sImgName = string.Format("ExpressResources.Weather.lg_no_report.png", weaItem.Image);
+				sImgName = "ExpressResources.Weather.lg_no_report.png";
 
 			img = Utility.LoadImage(sImgName);
 
@@ -176,9 +176,6 @@ namespace Weather.Handler_Support
 				rcImg = new Rectangle(Configuration.ScaleX(2), rc.Top+Configuration.ScaleY(10), img.Width, img.Height);
 				g.DrawImage(img, rcImg.X, rcImg.Y);
 			}
-
-			StringFormat stringFormat = new StringFormat();
-			stringFormat.Alignment = StringAlignment.Near;
 
 			List<string>	rgLines = new List<string>();
 			

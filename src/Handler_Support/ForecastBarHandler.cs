@@ -51,21 +51,21 @@ namespace Weather.Handler_Support
 
         public void Render(Graphics g, Rectangle rc)
         {
-            int ndx = rc.X;
-            int n = rc.Y + rc.Height / 2 - ForecastBarHandler.BarLeft.Height / 2;
-            int m = rc.Right - ForecastBarHandler.BarRight.Width;
+            int x = rc.X;
+            int y = rc.Y + rc.Height / 2 - ForecastBarHandler.BarLeft.Height / 2;
+            int cx = rc.Right - ForecastBarHandler.BarRight.Width;
 
-            g.DrawImage(ForecastBarHandler.BarLeft, ndx, n);
+            g.DrawImage(ForecastBarHandler.BarLeft, x, y);
             g.DrawImage(ForecastBarHandler.BarRight, rc.Right -
-                ForecastBarHandler.BarRight.Width, n);
+                ForecastBarHandler.BarRight.Width, y);
 
-            ndx += ForecastBarHandler.BarLeft.Width;
+            x += ForecastBarHandler.BarLeft.Width;
             // Tiles the middle from the left cap until it reaches the right cap; the last tile may
             // overlap it.
-            while (ndx < m)
+            while (x < cx)
             {
-                g.DrawImage(ForecastBarHandler.BarMiddle, ndx, n);
-                ndx += ForecastBarHandler.BarMiddle.Width;
+                g.DrawImage(ForecastBarHandler.BarMiddle, x, y);
+                x += ForecastBarHandler.BarMiddle.Width;
             }
 
             Rectangle rc2 = rc;

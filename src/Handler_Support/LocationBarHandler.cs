@@ -96,21 +96,21 @@ namespace Weather.Handler_Support
 			if (item != null)
 			{
 				string			s = item.LocationDesc;
-				System.Drawing.Rectangle rcTime = rc;
+				System.Drawing.Rectangle rcText = rc;
 				// The text starts after the left piece, so the arrow is never overdrawn.
-				rcTime.X += BarLeft.Width; 	// the offset of the left arrow
+				rcText.X += BarLeft.Width; 	// the offset of the left arrow
 				// The text is centred on the bar, then raised one more pixel.
-				rcTime.Y  = rc.Y + (rc.Height / 2) - (PEXShared.Miscellaneous.Constants.FontNormalHeight / 2) - 1;
-				rcTime.Height = PEXShared.Miscellaneous.Constants.FontNormalHeight;
+				rcText.Y  = rc.Y + (rc.Height / 2) - (PEXShared.Miscellaneous.Constants.FontNormalHeight / 2) - 1;
+				rcText.Height = PEXShared.Miscellaneous.Constants.FontNormalHeight;
 
-				g.DrawString(s, PEXShared.Miscellaneous.Constants.FontNormal, PEXShared.Miscellaneous.Constants.WhiteBrush, rcTime);
+				g.DrawString(s, PEXShared.Miscellaneous.Constants.FontNormal, PEXShared.Miscellaneous.Constants.WhiteBrush, rcText);
 
 				// do we have the focus?  if so draw a focus ring
 				//
 				if (Control.HasFocus)
 				{
-					System.Drawing.Rectangle	rcFocusRing = rcTime;
-					// The ring is narrowed by both end widths, since rcTime already starts after
+					System.Drawing.Rectangle	rcFocusRing = rcText;
+					// The ring is narrowed by both end widths, since rcText already starts after
 					// the left piece, and it is moved 2 scaled pixels left of the text.
 					rcFocusRing.Width -= (BarLeft.Width + BarRight.Width);
 					rcFocusRing.X     -= PEXShared.Miscellaneous.Configuration.ScaleX(2);

@@ -97,11 +97,10 @@ namespace Weather.Handler_Support
             // rectangle.
             if (li.CacheAvailable)
             {
-                System.Drawing.Rectangle rc3 = rc2;
                 fmt.Alignment = System.Drawing.StringAlignment.Far;
                 g.DrawString(li.Timestamp,
                     global::PEXShared.Miscellaneous.Constants.FontNormal,
-                    global::PEXShared.Miscellaneous.Constants.BlackBrush, rc3, fmt);
+                    global::PEXShared.Miscellaneous.Constants.BlackBrush, rc2, fmt);
             }
             fmt.Alignment = System.Drawing.StringAlignment.Near;
             fmt.FormatFlags = System.Drawing.StringFormatFlags.NoWrap;

@@ -142,9 +142,9 @@ namespace Weather.Handler_Support
                 WeaForecastItem weaItem = _Items[ndx] as WeaForecastItem;
                 if (weaItem != null)
                 {
-                    int ix = CalcItemHeight(weaItem);
-                    ItemHeights.Add(ix);
-                    totalHeight += ix;
+                    int height = CalcItemHeight(weaItem);
+                    ItemHeights.Add(height);
+                    totalHeight += height;
                 }
             }
 
@@ -171,9 +171,6 @@ namespace Weather.Handler_Support
                 imageRect = new Rectangle(Configuration.ScaleX(2), rc.Top + Configuration.ScaleY(10), bmp.Width, bmp.Height);
                 g.DrawImage(bmp, imageRect.X, imageRect.Y);
             }
-
-            StringFormat stringFormat = new StringFormat();
-            stringFormat.Alignment = StringAlignment.Near;
 
             List<string> lines = new List<string>();
             lines.Add(string.Format("{0} {1}", weaItem.DayOfWeek, weaItem.DaySegment));

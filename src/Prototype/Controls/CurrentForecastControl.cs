@@ -114,8 +114,7 @@ namespace Weather.Prototype.Controls
             // redraws with the shading.
             if (!ControlHasFocus)
             {
-                CustomFormChangeFocusArgs args = new CustomFormChangeFocusArgs(this);
-                OnCustomFormChangeFocus(args);
+                OnCustomFormChangeFocus(new CustomFormChangeFocusArgs(this));
             }
         }
 
@@ -171,14 +170,14 @@ namespace Weather.Prototype.Controls
         }
 
         /// <summary>
-        /// Lays out icon, temperature, then a column of text lines left to right; ndx is the
+        /// Lays out icon, temperature, then a column of text lines left to right; xpos is the
         /// running X position, each block followed by a 10 pixel gap.
         /// </summary>
         private void DisplayCurrentInfo(Graphics g)
         {
             WeaCurrentLocation cur = curItem as WeaCurrentLocation;
             string ImageString = string.Empty;
-            int ndx = 10;
+            int xpos = 10;
             int YOffset = 8;
 
             if (cur == null)
@@ -197,15 +196,15 @@ namespace Weather.Prototype.Controls
                 // portrait mode uses Y-offset of 8, landscape truly centers
                 if (!Configuration.IsPortraitScreen)
                     YOffset = ClientRectangle.Height / 2 - img.Height / 2;
-                g.DrawImage(img, ndx, YOffset);
-                ndx += img.Width + 10;
+                g.DrawImage(img, xpos, YOffset);
+                xpos += img.Width + 10;
             }
 
             SizeF sz = g.MeasureString(cur.Temperature, TempFont);
             Rectangle rc = ClientRectangle;
             rc.Height = (int)sz.Height;
             rc.Width = (int)sz.Width;
-            rc.X = ndx;
+            rc.X = xpos;
             // In this layout text is centred on the control height, e.g. a 60 pixel control and 20
             // pixel text put the temperature at Y 20.
             if (Configuration.UseMotoQLogic)
@@ -213,7 +212,7 @@ namespace Weather.Prototype.Controls
             else
                 rc.Y = YOffset;
             g.DrawString(cur.Temperature, TempFont, Constants.BlackBrush, rc);
-            ndx += rc.Width + 10;
+            xpos += rc.Width + 10;
 
             // Starts the text column one line above the middle so description and wind sit around
             // the centre.
@@ -222,7 +221,7 @@ namespace Weather.Prototype.Controls
 
             rc = ClientRectangle;
             rc.Height = Constants.FontNormalHeight;
-            rc.X = ndx;
+            rc.X = xpos;
             rc.Y = (Configuration.UseMotoQLogic) ? ClientRectangle.Height / 2 - Constants.FontNormalHeight : YOffset;
 
             g.DrawString(cur.Description, Constants.FontNormal, Constants.BlackBrush, rc);
@@ -287,7 +286,7 @@ namespace Weather.Prototype.Controls
         {
             WeaMarineForecastItem cur = curItem as WeaMarineForecastItem;
             string ImageString = string.Empty;
-            int ndx = 10;
+            int xpos = 10;
             int YOffset = 8;
 
             if (cur == null)
@@ -300,8 +299,8 @@ namespace Weather.Prototype.Controls
             {
                 if (Configuration.UseMotoQLogic)
                     YOffset = ClientRectangle.Height / 2 - img.Height / 2;
-                g.DrawImage(img, ndx, YOffset);
-                ndx += img.Width + 10;
+                g.DrawImage(img, xpos, YOffset);
+                xpos += img.Width + 10;
             }
 
             if (Configuration.UseMotoQLogic)
@@ -309,7 +308,7 @@ namespace Weather.Prototype.Controls
 
             Rectangle rc = ClientRectangle;
             rc.Height = Constants.FontNormalHeight;
-            rc.X = ndx;
+            rc.X = xpos;
             rc.Y = (Configuration.UseMotoQLogic == false) ? YOffset :
                         ClientRectangle.Height / 2 - Constants.FontNormalHeight;
 

@@ -195,8 +195,7 @@ namespace Weather.Prototype.Controls
             if (!ControlHasFocus)
             {
                 // raise focus change event
-                CustomFormChangeFocusArgs args = new CustomFormChangeFocusArgs(this as ISupportTabbing);
-                OnCustomFormChangeFocus(args);
+                OnCustomFormChangeFocus(new CustomFormChangeFocusArgs(this));
             }
 
             for (int i = 0; i < Items.Count; i++)
@@ -322,7 +321,7 @@ namespace Weather.Prototype.Controls
 
             for (int i = 0; i < Items.Count; i++)
             {
-                ForecastItem fi = (ForecastItem)Items[i];
+                ForecastItem fi = Items[i];
                 WeaForecastItem wfi = fi.Item as WeaForecastItem;
                 Rectangle rc = fi.rcItem;
                 rc.Y = fi.rcItem.Y;
@@ -398,7 +397,7 @@ namespace Weather.Prototype.Controls
             // Starts at 1, matching the rectangles laid out in OnPaint for this mode.
             for (int i = 1; i < Items.Count; i++)
             {
-                ForecastItem fi = (ForecastItem)Items[i];
+                ForecastItem fi = Items[i];
                 WeaForecastItem wfi = fi.Item as WeaForecastItem;
                 Rectangle rc = fi.rcItem;
                 rc.Y = fi.rcItem.Y+1;
@@ -446,7 +445,7 @@ namespace Weather.Prototype.Controls
 
             for (int i = 1; i < Items.Count; i++)
             {
-                ForecastItem fi = (ForecastItem)Items[i];
+                ForecastItem fi = Items[i];
                 WeaMarineForecastItem wfi = fi.Item as WeaMarineForecastItem;
                 Rectangle rc = fi.rcItem;
                 rc.Y = fi.rcItem.Y + 1;
@@ -483,7 +482,7 @@ namespace Weather.Prototype.Controls
             Image img = null;
             if (weaImages.ContainsKey(imgName))
             {
-                img = weaImages[imgName] as Image;
+                img = weaImages[imgName];
             }
             else
             {
