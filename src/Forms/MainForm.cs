@@ -690,7 +690,7 @@ namespace Weather.Forms
 		{
 			// Update, edit and delete stay enabled while the list has any row, including a lone ad
 			// row.
-			bool bEnabled			= (locationsListHdlr.GetNumItems() == 0) ? false : true;
+			bool bEnabled			= locationsListHdlr.GetNumItems() != 0;
 			menuUpdate.Enabled		= bEnabled;
 			menuUpdateLocation.Enabled	= bEnabled;
 			menuEditLocation.Enabled	= bEnabled;
@@ -698,8 +698,8 @@ namespace Weather.Forms
 
 			if (curItem != null)
 			{
-				menuItemMarine.Enabled		= (curItem.MarineAvailable) ? true : false;
-				menuItemRadar.Enabled		= (curItem.RadarImageAvailable) ? true : false;
+				menuItemMarine.Enabled		= curItem.MarineAvailable;
+				menuItemRadar.Enabled		= curItem.RadarImageAvailable;
 				if (curItem.LocType == LocationItem.LocationTypeEnum.GPS)
 				{
 					if (!menuItemViewContents.MenuItems.Contains(menuItemMarine))
@@ -811,14 +811,12 @@ namespace Weather.Forms
 				{
 
                     CityMismatchForm mismatchForm = new CityMismatchForm(this);
-					char[] aeostring		= { '\n' };
-					string[] cities			= ProxyServerBase.LastError.Split(aeostring);
+					string[] cities			= ProxyServerBase.LastError.Split('\n');
 					mismatchForm.CityList	= cities;
 					mismatchForm.ShowDialog();
 					try
 					{
-						char[] ceostring		= { ',' };
-						string[] newCity		= mismatchForm.SelectedCity.Split(ceostring);
+						string[] newCity		= mismatchForm.SelectedCity.Split(',');
 						if (curItem != null && newCity.Length > 2)
 						{
 							curItem.City			= newCity[0].Trim();
@@ -1347,7 +1345,7 @@ namespace Weather.Forms
 			{
 				menuItemMarine.Text								= Strings.Marine;
 			}
-			// handle ocmmand bar marine button
+			// handle command bar marine button
 			for (int index = 0; index < CommandBar.Count; index++)
 			{
 				TuxedoCommandBarItem item				= CommandBar.GetItem(index);
@@ -1700,11 +1698,11 @@ namespace Weather.Forms
 		/// </summary>
 		private		void		AdsBanner_EventTickerClicked(object sender, object key)
 		{
-			AdvertisingItem advColl					= key as AdvertisingItem;
-			if (advColl != null)
+			AdvertisingItem advItem					= key as AdvertisingItem;
+			if (advItem != null)
 			{
 				bool	viewMore				= false;
-				advColl.Action(out viewMore);
+				advItem.Action(out viewMore);
 				if (viewMore)
 				{
 					this.ViewType						= ViewTypes.Extras;
