@@ -40,11 +40,12 @@ namespace WeatherServer
 		/// <summary>The place of that postal code and country, or of that city and state or country.</summary>
 		Place Find(string first, string second)
 		{
+			Place place = atlas.FindPostalCode(first, second);
+			if (place != null)
+				return place;
 			foreach (Place p in atlas.Places)
 			{
 				bool usca = p.Country == "US" || p.Country == "CA";
-				if (Same(p.PostalCode.Replace(" ", ""), first.Replace(" ", "")) && Same(p.Country, second))
-					return p;
 				if (Same(p.City, first) && Same(usca ? p.State : p.Country, second))
 					return p;
 			}
