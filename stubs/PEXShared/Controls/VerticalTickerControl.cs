@@ -80,12 +80,14 @@ namespace PEXShared.Controls
 			e.Graphics.DrawLine(Constants.SeparatorLinePen, 0, rc.Bottom - 1, rc.Right, rc.Bottom - 1);
 			if (messages.Count == 0)
 				return;
-			StringFormat fmt = new StringFormat();
-			fmt.LineAlignment = StringAlignment.Center;
-			fmt.FormatFlags = StringFormatFlags.NoWrap;
-			fmt.Trimming = StringTrimming.EllipsisCharacter;
-			rc.Inflate(-Configuration.ScaleX(2), 0);
-			e.Graphics.DrawString(messages[shown].GetTickerText(), Constants.FontBold, Constants.BlackBrush, rc, fmt);
+			using (StringFormat fmt = new StringFormat())
+			{
+				fmt.LineAlignment = StringAlignment.Center;
+				fmt.FormatFlags = StringFormatFlags.NoWrap;
+				fmt.Trimming = StringTrimming.EllipsisCharacter;
+				rc.Inflate(-Configuration.ScaleX(2), 0);
+				e.Graphics.DrawString(messages[shown].GetTickerText(), Constants.FontBold, Constants.BlackBrush, rc, fmt);
+			}
 		}
 
 		protected override void OnMouseDown(MouseEventArgs e)
