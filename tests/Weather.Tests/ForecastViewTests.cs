@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using System.Reflection;
 using System.Windows.Forms;
 using PEXShared.Controls;
 using PEXShared.Data;
@@ -195,7 +194,7 @@ namespace Weather.Tests
 				c.Tap(Grid(c), 120, 5);
 				Assert.Equal(View.AlertDetail, c.Form.ViewType);
 				string text = "";
-				foreach (object line in (System.Collections.IEnumerable)typeof(WeatherWatchControl).GetField("allLines", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(alerts))
+				foreach (object line in (System.Collections.IEnumerable)Channel.Field(alerts, "allLines"))
 					text += line.GetType().GetField("text").GetValue(line) + " ";
 				Assert.Matches("^Wind Advisory FROM THE National Weather Service Chicago +Issued: .+ +Expires: .+ +Southwest winds .* vehicles\\.", text);
 				c.Press("Back");

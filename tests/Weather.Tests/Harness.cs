@@ -175,7 +175,13 @@ namespace Weather.Tests
 
 		public T Get<T>(string field)
 		{
-			return (T)typeof(MainForm).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Form);
+			return (T)Field(Form, field);
+		}
+
+		/// <summary>The value of the object's private field.</summary>
+		public static object Field(object o, string name)
+		{
+			return o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
 		}
 
 		public void Menu(string field)

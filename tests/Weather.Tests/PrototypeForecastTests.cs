@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
-using System.Reflection;
 using System.Windows.Forms;
 using PEXShared.Controls;
 using PEXShared.Data;
@@ -66,11 +65,6 @@ namespace Weather.Tests
 			return (T)fc.Controls[name];
 		}
 
-		static object Field(object o, string name)
-		{
-			return o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
-		}
-
 		void Key(Keys key)
 		{
 			switch (key)
@@ -83,7 +77,6 @@ namespace Weather.Tests
 			}
 			c.Pump();
 		}
-
 
 		/// <summary>True when the part draws something in white, as the bars draw their text.</summary>
 		static bool Drawn(Control part)
@@ -124,8 +117,8 @@ namespace Weather.Tests
 			Assert.Equal(2, locations.GetNumItems());
 			Assert.True(Drawn(locations), "the bar draws its text");
 			CurrentForecastControl current = Part<CurrentForecastControl>("CurrentForecast");
-			Assert.Equal("71", ((WeaCurrentLocation)Field(current, "curItem")).Temperature);
-			Assert.Equal(7, ((IList)Field(Part<SevenDayControl>("SevenDayControl"), "Items")).Count);
+			Assert.Equal("71", ((WeaCurrentLocation)Channel.Field(current, "curItem")).Temperature);
+			Assert.Equal(7, ((IList)Channel.Field(Part<SevenDayControl>("SevenDayControl"), "Items")).Count);
 			Assert.Equal(new[] { "7-Day", "48-Hour", "Marine", "Radar", "Alert!" }, Labels());
 			Assert.True(Drawn(Part<SimpleSelector>("ForecastSelector")));
 			Assert.True(current.Visible && !Part<Weather.Controls.SkiReportControl>("SkiReportControl").Visible);
@@ -172,8 +165,8 @@ namespace Weather.Tests
 			Key(Keys.Right);
 			Key(Keys.Return);
 			Assert.Equal(ForecastControl.DisplayMode.Marine, days.Mode);
-			Assert.IsType<WeaMarineForecastItem>(Field(Part<CurrentForecastControl>("CurrentForecast"), "curItem"));
-			Assert.Equal(3, ((IList)Field(days, "Items")).Count);
+			Assert.IsType<WeaMarineForecastItem>(Channel.Field(Part<CurrentForecastControl>("CurrentForecast"), "curItem"));
+			Assert.Equal(3, ((IList)Channel.Field(days, "Items")).Count);
 			Key(Keys.Right);
 			Key(Keys.Return);
 			Key(Keys.Right);
@@ -214,7 +207,7 @@ namespace Weather.Tests
 			Key(Keys.Return);
 			Key(Keys.Left);
 			Key(Keys.Return);
-			object cur = Field(Part<CurrentForecastControl>("CurrentForecast"), "curItem");
+			object cur = Channel.Field(Part<CurrentForecastControl>("CurrentForecast"), "curItem");
 			Assert.Equal(new[] { cur, cur, forecast[2], forecast[2], forecast[3], forecast[1] }, selected);
 		}
 
@@ -224,7 +217,7 @@ namespace Weather.Tests
 			Host(Place("10001", true), Channel.Zip("60601"));
 			CurrentForecastControl current = Part<CurrentForecastControl>("CurrentForecast");
 			Key(Keys.Right);
-			Assert.Null(Field(current, "curItem"));
+			Assert.Null(Channel.Field(current, "curItem"));
 			Key(Keys.Down);
 			Key(Keys.Down);
 			Key(Keys.Down);
@@ -240,11 +233,11 @@ namespace Weather.Tests
 			Key(Keys.Right);
 			Key(Keys.Right);
 			Key(Keys.Return);
-			Assert.IsType<WeaMarineForecastItem>(Field(current, "curItem"));
+			Assert.IsType<WeaMarineForecastItem>(Channel.Field(current, "curItem"));
 			Key(Keys.Up);
 			Key(Keys.Up);
 			Key(Keys.Right);
-			Assert.Null(Field(current, "curItem"));
+			Assert.Null(Channel.Field(current, "curItem"));
 		}
 
 		[Fact]
@@ -264,10 +257,10 @@ namespace Weather.Tests
 			Weather.Controls.SkiReportControl view = Part<Weather.Controls.SkiReportControl>("SkiReportControl");
 			Assert.True(view.Visible);
 			Assert.False(Part<CurrentForecastControl>("CurrentForecast").Visible || Part<SevenDayControl>("SevenDayControl").Visible);
-			Assert.Same(report, Field(view, "weaItem"));
+			Assert.Same(report, Channel.Field(view, "weaItem"));
 
 			Key(Keys.Right);
-			Assert.Null(Field(view, "weaItem"));
+			Assert.Null(Channel.Field(view, "weaItem"));
 			view.DrawToBitmap(new Bitmap(view.Width, view.Height), view.ClientRectangle);
 		}
 	}

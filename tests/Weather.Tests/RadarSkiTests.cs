@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
 using PEXShared.Controls;
@@ -38,7 +37,7 @@ namespace Weather.Tests
 		/// <summary>The report the ski report view shows.</summary>
 		static object Shown(Channel c)
 		{
-			return typeof(SkiReportControl).GetField("weaItem", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(c.Get<SkiReportControl>("SkiReportDetailControl"));
+			return Channel.Field(c.Get<SkiReportControl>("SkiReportDetailControl"), "weaItem");
 		}
 
 		/// <summary>Opens the only saved location, answering Yes to fetching its data.</summary>

@@ -111,8 +111,7 @@ namespace Weather.Tests
 				c.Answer(DialogResult.Yes);
 				c.Answer(delegate(Form f)
 				{
-					DefaultListHandler list = (DefaultListHandler)f.GetType().GetField("rlCitiesHandler",
-						System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(f);
+					DefaultListHandler list = (DefaultListHandler)Channel.Field(f, "rlCitiesHandler");
 					for (int i = 0; i < list.GetNumItems(); i++)
 						candidates.Add(list.GetItem(i));
 					list.SetSelectedIndex(1);
