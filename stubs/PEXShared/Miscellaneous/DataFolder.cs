@@ -56,7 +56,7 @@ namespace PEXShared.Miscellaneous
 						foreach (string line in File.ReadAllLines(file))
 						{
 							int eq = line.IndexOf('=');
-							if (eq > 0)
+							if (eq > 0 && !line.StartsWith("#"))
 								values[line.Substring(0, eq).Trim()] = line.Substring(eq + 1).Trim();
 						}
 					}
